@@ -65,7 +65,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         if (!fileName.Equals(curMusicName))
         {
             curMusicName = fileName;
-            audioClip = Resources.Load(PATH_SE + fileName) as AudioClip;
+            audioClip = Resources.Load(PATH_BGM + fileName) as AudioClip;
             curAudioBGM.clip = audioClip;
             curAudioBGM.volume = volume * volumeBGM;
             curAudioBGM.Play();

@@ -18,9 +18,8 @@ public class BhvCameraFollow : MonoBehaviour
 
     void Start()
     {
-        // Follows with a zero offset, which overwrites any pinOffset set in the Inspector.
         if (followAtStart && followTarget)
-            Follow(followTarget, new Vector3(0, 0, 0));
+            Follow(followTarget, pinOffset);
     }
 
     public void Follow(Transform target, Vector3 offset)

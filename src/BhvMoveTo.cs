@@ -134,6 +134,7 @@ public class BhvMoveTo : MonoBehaviour
 
     void OnComplete()
     {
+        OnFinishEvents.Invoke();
     }
 
 }

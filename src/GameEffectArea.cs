@@ -45,7 +45,7 @@ public class GameEffectArea : MonoBehaviour
         {
             if (type == EFFECT_TYPE.GRAVITY)
             {
-                other.gameObject.SendMessage("OnSetGravity", 0, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("OnSetGravity", 1f, SendMessageOptions.DontRequireReceiver);
             }
             else if (type == EFFECT_TYPE.SLOW_DOWN)
             {

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using SolrotixUtils;
-using AlneNo.Reviews;
 
 public class MGameUICtrl : MonoBehaviour {
     [SerializeField]

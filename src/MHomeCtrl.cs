@@ -74,7 +74,7 @@ public class MHomeCtrl : MonoBehaviour {
                 }
                 break;
             case "start":
-                if (GameManager.instance.state == GameState.Ready) {
+                if (GameManager.instance.state == GameManager.GAME_STATE.HOME) {
                     Destroy (gameObject);
                     GameManager.instance.StartGame ();
                 }

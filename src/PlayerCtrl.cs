@@ -435,6 +435,11 @@ public class PlayerCtrl : MonoBehaviour
         forceGravity = ratio * -0.5f * 200.0f;
     }
 
+    void Update()
+    {
+        CheckLinecastState();
+    }
+
     /// <summary>
     /// Casts 1.2 units down for ground and 2 units ahead (1 up when grounded) for a wall; a wall
     /// hit sets the speed cap to 0.

@@ -22,7 +22,7 @@ public class TargetNumberCtrl : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (oldScoreValue != GameManager.instance.point || oldTargetValue != GameManager.instance.pointMax)
+        if (oldScoreValue != GameManager.instance.point || oldTargetValue != GameManager.instance.pointTarget)
         {
             oldScoreValue = GameManager.instance.point;
             oldTargetValue = GameManager.instance.pointTarget;

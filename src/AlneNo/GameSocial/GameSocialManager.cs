@@ -19,6 +19,7 @@ namespace AlneNo.GameSocial {
         }
 
         public void Init() {
+            Social.localUser.Authenticate(OnAuthenticated);
         }
 
         public bool IsUserLogin() {
@@ -37,19 +38,21 @@ namespace AlneNo.GameSocial {
         #region Report score and achievement
         // Show Achievements UI
         public void ShowAchievementsUI() {
+            Social.ShowAchievementsUI();
         }
 
         // Show Leaderboard UI
         public void ShowLeaderboardUI() {
-            
+            Social.ShowLeaderboardUI();
         }
         
         public void ReportScore(long score, string board)
         {
-            
+            Social.ReportScore(score, board, OnScoreReported);
         }
 
         public void ReportProgress(string achievementID, double progress) {
+            Social.ReportProgress(achievementID, progress, OnProgressReported);
         }
         #endregion
 

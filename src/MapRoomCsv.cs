@@ -1,0 +1,7 @@
+// The game's room table row (Resources room CSV): a room prefab's name, the level it is first used at, and its target share of points.
+public class MapRoomCsv
+{
+    public string name;
+    public int level;
+    public float prob;
+}

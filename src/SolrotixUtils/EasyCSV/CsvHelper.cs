@@ -1,0 +1,100 @@
+// The game's CSV tables: parses a text table once under a name, then converts its rows into objects keyed by their first column.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+
+namespace SolrotixUtils.EasyCSV
+{
+    public static class CsvHelper
+    {
+        private class Table
+        {
+            public string[] header;
+            public bool keyIsFirstColumn;
+            public List<string[]> rows = new List<string[]>();
+        }
+
+        private static char separator = ',';
+        private static readonly Dictionary<string, Table> tables = new Dictionary<string, Table>();
+
+        public static void Init(char separator)
+        {
+            CsvHelper.separator = separator;
+        }
+
+        /// <summary>
+        /// Parses text into the table tableName, replacing any table of that name. Every non-empty
+        /// line is a row (cells trimmed); row 0 is the header of column names when hasHeader, and
+        /// the first column is the key of each row when keyIsFirstColumn (else the row number).
+        /// </summary>
+        public static void Create(string tableName, string text, bool hasHeader, bool keyIsFirstColumn)
+        {
+            var table = new Table();
+            table.keyIsFirstColumn = keyIsFirstColumn;
+            foreach (var line in text.Split('\n'))
+            {
+                if (line.Trim().Length == 0)
+                {
+                    continue;
+                }
+                var cells = line.Split(separator);
+                for (int i = 0; i < cells.Length; i++)
+                {
+                    cells[i] = cells[i].Trim();
+                }
+                table.rows.Add(cells);
+            }
+            if (hasHeader && table.rows.Count > 0)
+            {
+                table.header = table.rows[0];
+            }
+            tables[tableName] = table;
+        }
+
+        /// <summary>
+        /// One T a row from row dataStartRow on (row 0 being the first line, the header). Cells go
+        /// to the public fields of T named by the header (by field order without a header);
+        /// empty cells and unknown columns are left alone.
+        /// </summary>
+        public static IDictionary<string, T> ConvertToDictionary<T>(string tableName, int dataStartRow) where T : new()
+        {
+            var result = new Dictionary<string, T>();
+            Table table;
+            if (!tables.TryGetValue(tableName, out table))
+            {
+                return result;
+            }
+            var fields = typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance);
+            var columns = new FieldInfo[table.header != null ? table.header.Length : fields.Length];
+            for (int c = 0; c < columns.Length; c++)
+            {
+                columns[c] = table.header != null ? typeof(T).GetField(table.header[c], BindingFlags.Public | BindingFlags.Instance) : fields[c];
+            }
+            for (int r = dataStartRow; r < table.rows.Count; r++)
+            {
+                var cells = table.rows[r];
+                object item = new T();
+                for (int c = 0; c < cells.Length && c < columns.Length; c++)
+                {
+                    if (columns[c] != null && cells[c].Length > 0)
+                    {
+                        columns[c].SetValue(item, Parse(cells[c], columns[c].FieldType));
+                    }
+                }
+                string key = table.keyIsFirstColumn ? cells[0] : r.ToString();
+                result[key] = (T)item;
+            }
+            return result;
+        }
+
+        private static object Parse(string cell, Type type)
+        {
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, cell);
+            }
+            return Convert.ChangeType(cell, type, CultureInfo.InvariantCulture);
+        }
+    }
+}

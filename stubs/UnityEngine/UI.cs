@@ -1,0 +1,250 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI): Graphic, Text, Image, Selectable, Button, Toggle,
+// InputField and Slider, plus UnityEngine.CanvasGroup; they keep their state, nothing is drawn.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : MonoBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        /// <summary>The object's RectTransform; a plain Transform is swapped for one first.</summary>
+        public RectTransform rectTransform
+        {
+            get
+            {
+                if (!(transform is RectTransform))
+                {
+                    gameObject.AddComponent<RectTransform>();
+                }
+                return (RectTransform)transform;
+            }
+        }
+
+        protected virtual void Awake()
+        {
+            var unused = rectTransform;
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? ""; }
+        }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+
+        /// <summary>Sizes the rect to the sprite's pixel size.</summary>
+        public void SetNativeSize()
+        {
+            if (sprite != null)
+            {
+                rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+            }
+        }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+
+        /// <summary>Interactable, and no CanvasGroup above it (up to one ignoring its parents) forbids it.</summary>
+        public virtual bool IsInteractable()
+        {
+            if (!interactable)
+            {
+                return false;
+            }
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var g = t.GetComponent<CanvasGroup>();
+                if (g != null && g.enabled)
+                {
+                    if (!g.interactable)
+                    {
+                        return false;
+                    }
+                    if (g.ignoreParentGroups)
+                    {
+                        break;
+                    }
+                }
+            }
+            return true;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
+        /// <summary>What a tap does (the engine's pointer click): invokes onClick when the button is
+        /// active and enabled and interactable; true when it did.</summary>
+        public bool Click()
+        {
+            if (!isActiveAndEnabled || !IsInteractable())
+            {
+                return false;
+            }
+            m_OnClick.Invoke();
+            return true;
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] bool m_IsOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        /// <summary>Raises onValueChanged with the new value when it changes.</summary>
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value)
+                {
+                    return;
+                }
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [SerializeField] string m_Text = "";
+
+        public string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? ""; }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public enum Direction
+        {
+            LeftToRight,
+            RightToLeft,
+            BottomToTop,
+            TopToBottom,
+        }
+
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        public RectTransform fillRect;
+        public Direction direction = Direction.LeftToRight;
+        public SliderEvent onValueChanged = new SliderEvent();
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1f;
+        [SerializeField] float m_Value;
+
+        public float minValue
+        {
+            get { return m_MinValue; }
+            set { m_MinValue = value; Set(m_Value); }
+        }
+
+        public float maxValue
+        {
+            get { return m_MaxValue; }
+            set { m_MaxValue = value; Set(m_Value); }
+        }
+
+        /// <summary>Clamped to minValue..maxValue; a change moves the fill and raises onValueChanged.</summary>
+        public float value
+        {
+            get { return m_Value; }
+            set { Set(value); }
+        }
+
+        public float normalizedValue
+        {
+            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
+            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
+        }
+
+        void Set(float input)
+        {
+            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            if (v == m_Value)
+            {
+                return;
+            }
+            m_Value = v;
+            if (fillRect != null)
+            {
+                // The fill spans the slider from its start edge to the value, as the engine anchors it.
+                bool vertical = direction == Direction.BottomToTop || direction == Direction.TopToBottom;
+                bool reverse = direction == Direction.RightToLeft || direction == Direction.TopToBottom;
+                Vector2 min = fillRect.anchorMin, max = fillRect.anchorMax;
+                float from = reverse ? 1f - normalizedValue : 0f, to = reverse ? 1f : normalizedValue;
+                if (vertical)
+                {
+                    min.y = from;
+                    max.y = to;
+                }
+                else
+                {
+                    min.x = from;
+                    max.x = to;
+                }
+                fillRect.anchorMin = min;
+                fillRect.anchorMax = max;
+            }
+            onValueChanged.Invoke(v);
+        }
+    }
+}
