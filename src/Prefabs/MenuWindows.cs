@@ -195,6 +195,7 @@ public static partial class Prefabs
             var sine = Add<BhvSine>(cell.icon.gameObject);
             sine.movement = BhvSine.Movement.vertical;
             sine.period = 1f;
+            Set(sine, "_magnitude", 8f);
             sine.enabled = false;
             Btn("skin", root.transform, cell, "OnCellTouch");
         }
