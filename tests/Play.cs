@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -74,7 +75,12 @@ public sealed class Play
             }
             if (type.TypeInitializer != null)
             {
-                type.TypeInitializer.Invoke(null, null);
+                // Reflection runs a type initializer only once a process: call its body directly.
+                var init = new DynamicMethod("init", null, Type.EmptyTypes, type.Module, true);
+                var il = init.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                ((Action)init.CreateDelegate(typeof(Action)))();
             }
         }
     }

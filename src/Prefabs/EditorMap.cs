@@ -158,33 +158,36 @@ public static partial class Prefabs
         get { return Get("MapJumper6", () => Jumper("MapJumper6", 0f)); }
     }
 
-    /// <summary>JJ: a launch over the 60-unit gap, with low gravity and a second boost in the air.</summary>
+    /// <summary>JJ: the same launch, then low gravity over the 60-unit gap and a boost ring halfway.</summary>
     public static GameObject MapJumper12
     {
         get { return Get("MapJumper12", () => Jumper("MapJumper12", 60f)); }
     }
 
     /// <summary>A jumper: a speed-up pad, then an area lifting the wheel (negative gravity) to the
-    /// end of the piece; for a long gap, a low-gravity area over it with a boost ring halfway.</summary>
-    static GameObject Jumper(string name, float glide)
+    /// end of the piece; for a long gap, a low-gravity area over it and a boost ring halfway.</summary>
+    static GameObject Jumper(string name, float gap)
     {
         var piece = Node(name);
         var t = piece.transform;
         float half = OldGrid / 2f;
         LevelFloor(t, OldGrid, OldGrid, true);
         Add<SpeedUpFloor>(TriggerBox("speedUp", t, new Vector3(0f, 0.25f, -half + 1f), new Vector3(OldGrid - 1f, 0.5f, 2f), true)).speedTime = 1f;
-        var lift = Add<GameEffectArea>(TriggerBox("lift", t, new Vector3(0f, 5f, 1f), new Vector3(OldGrid, 10f, 4f)));
-        lift.type = GameEffectArea.EFFECT_TYPE.GRAVITY;
-        lift.effectRatio = -2f;
-        if (glide > 0f)
+        GravityArea(t, "lift", -1f, half, -2f);
+        if (gap > 0f)
         {
-            // Starts a wheel's length past the lift, so leaving the lift cannot undo it.
-            float start = half + 2.2f;
-            var area = Add<GameEffectArea>(TriggerBox("glide", t, new Vector3(0f, 20f, (start + half + glide) / 2f), new Vector3(OldGrid, 50f, half + glide - start)));
-            area.type = GameEffectArea.EFFECT_TYPE.GRAVITY;
-            area.effectRatio = 0.4f;
-            Add<SpeedUpFloor>(TriggerBox("boost", t, new Vector3(0f, 20f, half + glide / 2f), new Vector3(OldGrid, 50f, 1f))).speedTime = 1f;
+            // Starts more than a wheel's length and a step past the lift, so that leaving the
+            // lift (back to normal gravity) comes before entering it.
+            GravityArea(t, "glide", half + 3.5f, half + gap, 0.3f);
+            Add<SpeedUpFloor>(TriggerBox("boost", t, new Vector3(0f, 20f, half + gap / 2f), new Vector3(OldGrid, 40f, 1f))).speedTime = 1f;
         }
         return piece;
+    }
+
+    static void GravityArea(Transform piece, string name, float fromZ, float toZ, float ratio)
+    {
+        var area = Add<GameEffectArea>(TriggerBox(name, piece, new Vector3(0f, 15f, (fromZ + toZ) / 2f), new Vector3(OldGrid, 40f, toZ - fromZ)));
+        area.type = GameEffectArea.EFFECT_TYPE.GRAVITY;
+        area.effectRatio = ratio;
     }
 }
