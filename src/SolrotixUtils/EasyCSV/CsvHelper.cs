@@ -54,47 +54,32 @@ namespace SolrotixUtils.EasyCSV
 
         /// <summary>
         /// One T a row from row dataStartRow on (row 0 being the first line, the header). Cells go
-        /// to the public fields of T named by the header (by field order without a header);
-        /// empty cells and unknown columns are left alone.
+        /// to the public fields of T named by the header; empty cells and unknown columns are left alone.
         /// </summary>
         public static IDictionary<string, T> ConvertToDictionary<T>(string tableName, int dataStartRow) where T : new()
         {
             var result = new Dictionary<string, T>();
             Table table;
-            if (!tables.TryGetValue(tableName, out table))
+            if (!tables.TryGetValue(tableName, out table) || table.header == null)
             {
                 return result;
-            }
-            var fields = typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance);
-            var columns = new FieldInfo[table.header != null ? table.header.Length : fields.Length];
-            for (int c = 0; c < columns.Length; c++)
-            {
-                columns[c] = table.header != null ? typeof(T).GetField(table.header[c], BindingFlags.Public | BindingFlags.Instance) : fields[c];
             }
             for (int r = dataStartRow; r < table.rows.Count; r++)
             {
                 var cells = table.rows[r];
                 object item = new T();
-                for (int c = 0; c < cells.Length && c < columns.Length; c++)
+                for (int c = 0; c < cells.Length && c < table.header.Length; c++)
                 {
-                    if (columns[c] != null && cells[c].Length > 0)
+                    var field = typeof(T).GetField(table.header[c], BindingFlags.Public | BindingFlags.Instance);
+                    if (field != null && cells[c].Length > 0)
                     {
-                        columns[c].SetValue(item, Parse(cells[c], columns[c].FieldType));
+                        field.SetValue(item, Convert.ChangeType(cells[c], field.FieldType, CultureInfo.InvariantCulture));
                     }
                 }
                 string key = table.keyIsFirstColumn ? cells[0] : r.ToString();
                 result[key] = (T)item;
             }
             return result;
-        }
-
-        private static object Parse(string cell, Type type)
-        {
-            if (type.IsEnum)
-            {
-                return Enum.Parse(type, cell);
-            }
-            return Convert.ChangeType(cell, type, CultureInfo.InvariantCulture);
         }
     }
 }
