@@ -1,0 +1,264 @@
+// Jobs 1-6, 13 and 14 played through the example's scene and commands, then the rules they rest on.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+    static GameManager Manager
+    {
+        get { return GameManager.instance; }
+    }
+
+    static Vector3 Wheel
+    {
+        get { return Manager.player.position; }
+    }
+
+    static string[] Pieces()
+    {
+        return MapGenerator.Instance.transform.Cast<Transform>().Select(t => t.name).ToArray();
+    }
+
+    static int Count(Play play, string line)
+    {
+        return play.Log.Count(l => l == line);
+    }
+
+    /// <summary>Starts the run and waits until the wheel rolls.</summary>
+    static Play Run(string prefs)
+    {
+        var play = Play.Start(prefs);
+        play.Do("wait 1", "click start", "wait 1.2");
+        Assert.Equal(GameManager.GAME_STATE.PLAYING, Manager.state);
+        return play;
+    }
+
+    /// <summary>Moves the finish line just ahead of the wheel.</summary>
+    static void FinishAhead()
+    {
+        Object.FindObjectOfType<CollideGameEnd>().transform.position = Wheel + new Vector3(0f, 1f, 3f);
+    }
+
+    /// <summary>A static box ahead of the wheel, its near face dz in front.</summary>
+    static GameObject BoxAhead(float dz, string tag, int layer = 0)
+    {
+        var box = new GameObject("box");
+        box.tag = tag;
+        box.layer = layer;
+        box.AddComponent<BoxCollider>().size = new Vector3(12f, 4f, 1f);
+        box.transform.position = Wheel + new Vector3(0f, 1f, dz + 0.5f);
+        return box;
+    }
+
+    [Fact]
+    public void LaunchShowsSavedLevelAndBuildsItsTrack()
+    {
+        var play = Play.Start("levels=15 coins=300 keys=1");
+        Assert.True(SceneTransitionCtrl.Instance.gameObject.activeSelf);
+        play.Do("wait 3");
+        var home = Object.FindObjectOfType<MHomeCtrl>();
+        Assert.Contains("levelText: 15", play.Screen());
+        Assert.Contains("gold: 300", play.Screen());
+        Assert.True(home.levelText.transform.Find("boss").gameObject.activeSelf);
+        Assert.True(home.bossEffect.activeSelf);
+        Assert.Equal(1, home.keyGroup.index);
+        Assert.Contains(Prefabs.SceneSkins.skins, s => s.floorColor == Prefabs.FloorMaterial.color && s.skyTintColor == RenderSettings.skybox.GetColor("_Tint"));
+        Assert.Equal(3, MapGenerator.Instance.GetComponentsInChildren<CollideTurn>().Length);
+        Assert.Single(MapGenerator.Instance.GetComponentsInChildren<GameItemKey>());
+        Assert.InRange(Manager.pointTarget, Manager.pointMax / 2, Manager.pointMax - 1);
+        Assert.Equal("0/" + Manager.pointTarget, Object.FindObjectOfType<TargetNumberCtrl>().textMesh.text);
+        Assert.False(SceneTransitionCtrl.Instance.gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("levels=1", "MapStart TutorialDrag MapGoal", 0)]
+    [InlineData("levels=10", "MapStart MapGoal TutorialDanger", 2)]
+    [InlineData("levels=2 keys=3", "MapStart MapGoal UnitSmallRoom", 1)]
+    public void TutorialsAndFullKeyBarPlaceNoKey(string prefs, string opening, int turns)
+    {
+        Play.Start(prefs).Do("wait 1");
+        Assert.StartsWith(opening, string.Join(" ", Pieces()));
+        Assert.Equal(turns, MapGenerator.Instance.GetComponentsInChildren<CollideTurn>().Length);
+        Assert.Empty(MapGenerator.Instance.GetComponentsInChildren<GameItemKey>());
+    }
+
+    [Fact]
+    public void TrackTakesOnlyRoomsOpenAtTheLevel()
+    {
+        Play.Start("levels=2").Do("wait 1");
+        Assert.Contains("SEasy1", Pieces());
+        Assert.DoesNotContain("SEasy2", Pieces());
+        Assert.DoesNotContain("SEasy3", Pieces());
+    }
+
+    [Fact]
+    public void StartRunsTheWheelBehindTheCamera()
+    {
+        var play = Play.Start("levels=4");
+        play.Do("wait 1", "click start", "wait 0.5");
+        var screen = play.Screen();
+        Assert.Contains("[GameWindow]", screen);
+        Assert.Contains("nowLevel: 4", screen);
+        Assert.Contains("nextLevel: 5", screen);
+        Assert.Contains(play.Log, l => l.StartsWith("[analytics] LevelStart 4"));
+        play.Do("wait 1");
+        Assert.Equal(GameManager.GAME_STATE.PLAYING, Manager.state);
+        float z = Wheel.z;
+        play.Do("wait 1");
+        Assert.InRange(Wheel.z - z, 10f, 14f);
+        var camera = Camera.main.transform.position;
+        Assert.Equal(Wheel.x, camera.x, 1);
+        Assert.InRange(camera.y - Wheel.y, 14f, 17f);
+        Assert.InRange(Wheel.z - camera.z, 15f, 22f);
+        play.Do("wait 1");
+        Assert.InRange(Camera.main.transform.position.z - camera.z, 10f, 14f);
+    }
+
+    [Fact]
+    public void DragSteersAndTurnPointTurns()
+    {
+        var play = Run("levels=2");
+        play.Do("drag 100");
+        Assert.InRange(Wheel.x, 2f, 5f);
+        var turn = MapGenerator.Instance.GetComponentInChildren<CollideTurn>().transform;
+        Manager.player.position = new Vector3(Wheel.x, Wheel.y, turn.position.z - 3f);
+        play.Do("wait 1.5");
+        Assert.Equal(turn.eulerAngles.y, Manager.player.eulerAngles.y, 1);
+        var at = Wheel;
+        play.Do("wait 0.5");
+        Assert.InRange(Wheel.x - at.x, 5f, 7f);
+        Assert.Equal(at.z, Wheel.z, 1);
+    }
+
+    [Fact]
+    public void HitBlocksPayTheirPoints()
+    {
+        var play = Run("levels=2");
+        play.Do("wait 4");
+        Assert.True(Manager.point > 0);
+        Assert.Contains(": +", play.Screen());
+        Assert.Equal(Manager.point + "/" + Manager.pointTarget, Object.FindObjectOfType<TargetNumberCtrl>().textMesh.text);
+    }
+
+    [Fact]
+    public void DrivingThroughTheKeyAddsOne()
+    {
+        var play = Run("levels=2 keys=1");
+        Object.FindObjectOfType<GameItemKey>().transform.position = Wheel + new Vector3(0f, 0.3f, 4f);
+        play.Do("wait 0.5");
+        Assert.Equal(1, GameData.Instance.keys);
+        play.Do("wait 1");
+        Assert.Equal(2, GameData.Instance.keys);
+        Assert.Equal(2, Object.FindObjectOfType<MGameUICtrl>().keyGroups.index);
+    }
+
+    [Fact]
+    public void FinishAtTargetWinsAndSavesNextLevel()
+    {
+        var play = Run("levels=2");
+        play.Do("wait 20");
+        Assert.Contains("[FinishWindow]", play.Screen());
+        Assert.Contains("levels=3", File.ReadAllLines(PlayerPrefs.FilePath));
+        Assert.Contains("[social] score 3 reported to grp.wclevels", play.Log);
+    }
+
+    [Theory]
+    [InlineData("short", "Not enough blocks smashed!")]
+    [InlineData("fall", "You fell off the track!")]
+    public void RunEndingShortOrFallingFailsWithItsReason(string how, string reason)
+    {
+        var play = Run("levels=3");
+        if (how == "short")
+        {
+            FinishAhead();
+        }
+        else
+        {
+            Manager.player.position = Wheel + new Vector3(0f, 0f, 300f);
+        }
+        play.Do("wait 4");
+        Assert.Contains("[FailWindow]", play.Screen());
+        Assert.Contains("reason: " + reason, play.Screen());
+    }
+
+    [Fact]
+    public void DangerBlockPausesThenFails()
+    {
+        var play = Run("levels=3");
+        BoxAhead(2f, "Danger");
+        play.Do("wait 1");
+        Assert.Equal(GameManager.GAME_STATE.PAUSE, Manager.state);
+        Assert.DoesNotContain("[FailWindow]", play.Screen());
+        play.Do("wait 3");
+        Assert.Contains("reason: You hit a danger block!", play.Screen());
+    }
+
+    [Fact]
+    public void RetryReloadsTheSceneBehindFullScreenAd()
+    {
+        var play = Run("levels=3");
+        FinishAhead();
+        play.Do("wait 3");
+        Assert.Equal(1, Count(play, "[ad] full-screen shown"));
+        play.Do("click retry", "wait 3");
+        Assert.Equal(2, Count(play, "[ad] full-screen shown"));
+        Assert.StartsWith("[HomeWindow]", play.Screen());
+        Assert.Contains("state=HOME level=3", play.Screen());
+        Assert.False(SceneTransitionCtrl.Instance.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LeaderboardShowsReportedLevel()
+    {
+        var play = Play.Start("levels=1");
+        Assert.Contains("[social] signed in as Player", play.Log);
+        play.Do("wait 1", "click rank");
+        Assert.Contains("[social] leaderboard: no scores", play.Log);
+        play.Do("click start", "wait 20", "click cancel", "wait 3", "click rank");
+        Assert.Contains("[social] leaderboard grp.wclevels: 2", play.Log);
+    }
+
+    [Fact]
+    public void BannerWhileHomeAndRewardVideoPaysOut()
+    {
+        var play = Play.Start("coins=100");
+        play.Do("wait 1");
+        Assert.Equal("[ad] banner shown", play.Log.Last(l => l.StartsWith("[ad]")));
+        play.Do("click shop", "wait 1", "click ad", "wait 1");
+        Assert.Contains("[ad] reward video shown", play.Log);
+        Assert.Equal(600, GameData.Instance.coins);
+        play.Do("click close", "wait 1", "click start");
+        Assert.Equal("[ad] banner hidden", play.Log.Last(l => l.StartsWith("[ad]")));
+    }
+
+    [Fact]
+    public void TwoFailedGoalsLowerTheTarget()
+    {
+        var play = Play.Start("levels=3");
+        var targets = new int[3];
+        for (int i = 0; i < 3; i++)
+        {
+            play.Do("wait 1");
+            targets[i] = Manager.pointTarget;
+            play.Do("click start", "wait 1.2");
+            FinishAhead();
+            play.Do("wait 3", "click retry", "wait 3");
+        }
+        Assert.Equal(targets[0], targets[1]);
+        Assert.True(targets[2] < targets[1]);
+    }
+
+    [Fact]
+    public void WheelStopsShortOfWallAhead()
+    {
+        var play = Run("levels=3");
+        var wall = BoxAhead(5f, "Untagged", LayerMask.NameToLayer("ground"));
+        play.Do("wait 1");
+        float gap = wall.transform.position.z - 0.5f - Wheel.z;
+        Assert.InRange(gap, 1.5f, 2f);
+        play.Do("wait 0.5");
+        Assert.Equal(gap, wall.transform.position.z - 0.5f - Wheel.z, 2);
+    }
+}
