@@ -71,6 +71,7 @@ public class BhvShake : MonoBehaviour
             {
                 transform.localPosition = _originPos;
             }
+            return;
         }
 
         float x = Random.Range(-1f, 1f) * _intensity.x;
@@ -112,6 +113,7 @@ public class BhvShake : MonoBehaviour
             {
                 isShaking = false;
                 transform.localPosition = _originPos;
+                return;
             }
         }
 
