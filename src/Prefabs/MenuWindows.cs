@@ -3,7 +3,6 @@
 using AlneNo.Ads;
 using Coffee.UIExtensions;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.U2D;
 using UnityEngine.UI;
 
@@ -305,8 +304,6 @@ public static partial class Prefabs
         var label = Label(name, parent, "0", x, y);
         var roll = label.gameObject.AddComponent<UIRollNumber>();
         roll.textLabel = label;
-        roll.scrollStartEvent = new UnityEvent();
-        roll.scrollEndEvent = new UnityEvent();
         return roll;
     }
 

@@ -3,7 +3,6 @@
 // expect. Positions are pixels from the centre of the 1080x1920 screen; art is blank sprites.
 using AlneNo.Ads;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Prefabs
@@ -147,8 +146,6 @@ public static partial class Prefabs
         slider.fillRect = fill;
         var roll = go.AddComponent<UIRollCustom>();
         roll.compType = UIRollCustom.ComponentType.Slider;
-        roll.scrollStartEvent = new UnityEvent();
-        roll.scrollEndEvent = new UnityEvent();
         return roll;
     }
 }
