@@ -7,23 +7,17 @@ namespace Coffee.UIExtensions
     /// <summary>A graphic effect (grey-out and the like) applied while the component is enabled.</summary>
     public class UIEffect : MonoBehaviour
     {
-        /// <summary>How strongly the effect applies, 0 to 1.</summary>
-        public float effectFactor = 1f;
     }
 
-    /// <summary>A full-graphic transition: shown at effectFactor 1, hidden at 0.</summary>
+    /// <summary>A full-graphic transition, shown or hidden.</summary>
     public class UITransitionEffect : MonoBehaviour
     {
-        public float effectFactor = 1f;
-
         public void Show(bool reset = true)
         {
-            effectFactor = 1f;
         }
 
         public void Hide(bool reset = true)
         {
-            effectFactor = 0f;
         }
     }
 }

@@ -22,8 +22,7 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return TweenRunner.Vector(target, () => target.localPosition, v => target.localPosition = snapping
-                ? new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z)) : v, endValue, duration);
+            return TweenRunner.Vector(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
@@ -41,9 +40,9 @@ namespace DG.Tweening
             return Axis(target, () => target.localPosition, v => target.localPosition = v, 2, endValue, duration);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            return Rotate(TweenRunner.Vector(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration), mode);
+            return Rotate(TweenRunner.Vector(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration), RotateMode.Fast);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -106,10 +105,10 @@ namespace DG.Tweening
             return ShortcutExtensions.Axis(target, () => target.position, v => target.position = v, 2, endValue, duration);
         }
 
-        public static Tweener DORotate(this Rigidbody target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Rigidbody target, Vector3 endValue, float duration)
         {
             return ShortcutExtensions.Rotate(TweenRunner.Vector(target, () => target.rotation.eulerAngles,
-                v => target.rotation = Quaternion.Euler(v), endValue, duration), mode);
+                v => target.rotation = Quaternion.Euler(v), endValue, duration), RotateMode.Fast);
         }
     }
 

@@ -1,28 +1,17 @@
 // Stand-in for the Unity engine's audio: AudioClip and AudioSource. Nothing is heard; each sound
 // that would play writes a line "[sound] <clip name>".
-using System;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public float length { get; set; }
     }
 
     public class AudioSource : Behaviour
     {
-        [NonSerialized] private bool playing;
-
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-
-        public bool isPlaying
-        {
-            get { return playing; }
-        }
+        public bool mute { get; }
 
         public void Play()
         {
@@ -30,7 +19,6 @@ namespace UnityEngine
             {
                 return;
             }
-            playing = true;
             if (!mute)
             {
                 Log(clip);
@@ -39,10 +27,9 @@ namespace UnityEngine
 
         public void Stop()
         {
-            playing = false;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        public void PlayOneShot(AudioClip clip)
         {
             if (isActiveAndEnabled && !mute)
             {
@@ -50,7 +37,7 @@ namespace UnityEngine
             }
         }
 
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
             Log(clip);
         }

@@ -52,11 +52,6 @@ namespace UnityEngine
             Values[key] = value.ToString(CultureInfo.InvariantCulture);
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value.ToString("R", CultureInfo.InvariantCulture);
-        }
-
         public static void SetString(string key, string value)
         {
             Values[key] = value;
@@ -80,16 +75,6 @@ namespace UnityEngine
         {
             string s;
             return Values.TryGetValue(key, out s) ? s : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
         }
 
         public static void DeleteAll()
@@ -151,11 +136,6 @@ namespace UnityEngine
                 return new TextAsset(File.ReadAllText(file)) { name = name };
             }
             return null;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
         }
     }
 }

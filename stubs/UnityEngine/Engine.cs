@@ -15,7 +15,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float due;
-            public float repeat;
         }
 
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
@@ -24,7 +23,6 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<int, Action> sceneBuilders = new Dictionary<int, Action>();
         static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
-        static int nextOrder;
         static float fixedAccumulator;
         static int pendingScene = -1;
 
@@ -178,20 +176,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (e.repeat > 0f)
+                invokes.Remove(e);
+                if (!CallOn(e.owner, e.method, null))
                 {
-                    e.due += e.repeat;
-                }
-                else
-                {
-                    invokes.Remove(e);
-                }
-                if (e.owner.isActiveAndEnabled || e.repeat <= 0f)
-                {
-                    if (!CallOn(e.owner, e.method, null))
-                    {
-                        Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-                    }
+                    Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
                 }
             }
         }
@@ -249,30 +237,14 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            foreach (var c in coroutines)
-            {
-                if (c.owner == (object)owner && (routine == null || c == routine))
-                {
-                    c.done = true;
-                }
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(e => e.owner == (object)owner && e.method == method);
+            invokes.RemoveAll(e => e.owner == (object)owner && e.method == method);
         }
 
         static void EndOfFrame()
@@ -362,7 +334,6 @@ namespace UnityEngine
 
         internal static void Register(Behaviour b)
         {
-            b.order = nextOrder++;
             behaviours.Add(b);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UnityEngine.Events: the UnityAction delegates and UnityEvent, holding
+// Stand-in for the Unity engine's UnityEngine.Events: the UnityAction delegate and UnityEvent, holding
 // persistent calls as a prefab stores them (target, method name, argument) and runtime listeners.
 using System;
 using System.Collections.Generic;
@@ -8,8 +8,6 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>What a persistent call passes: the event's own value, nothing, or a fixed argument.</summary>
     public enum PersistentListenerMode
@@ -99,11 +97,6 @@ namespace UnityEngine.Events
                 m_PersistentCalls = new List<PersistentCall>();
             }
             m_PersistentCalls.Add(call);
-        }
-
-        public int GetPersistentEventCount()
-        {
-            return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count;
         }
 
         MethodInfo Find(PersistentCall call)
@@ -208,19 +201,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            if (listeners != null)
-            {
-                listeners.Remove(call);
-            }
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners = null;
-        }
-
         public void Invoke()
         {
             InvokePersistent(null);
@@ -237,8 +217,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized] List<UnityAction<T0>> listeners;
-
         internal override Type[] DynamicTypes
         {
             get { return new[] { typeof(T0) }; }
@@ -250,38 +228,9 @@ namespace UnityEngine.Events
             AddCall(target, methodName, PersistentListenerMode.EventDefined, null);
         }
 
-        public void AddListener(UnityAction<T0> call)
-        {
-            if (listeners == null)
-            {
-                listeners = new List<UnityAction<T0>>();
-            }
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            if (listeners != null)
-            {
-                listeners.Remove(call);
-            }
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners = null;
-        }
-
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
-            if (listeners != null)
-            {
-                foreach (var l in listeners.ToArray())
-                {
-                    l(arg0);
-                }
-            }
         }
     }
 }

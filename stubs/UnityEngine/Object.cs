@@ -10,7 +10,6 @@ namespace UnityEngine
     public class Object
     {
         [NonSerialized] internal bool destroyed;
-        [NonSerialized] internal bool keepOnLoad;
         [NonSerialized] private string _name = "";
 
         public virtual string name
@@ -70,32 +69,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Clone(original, null, false, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            return (T)Clone(original, parent, instantiateInWorldSpace, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Clone(original, null, false, Tuple.Create(position, rotation));
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Clone(original, parent, false, Tuple.Create(position, rotation));
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null, false, null);
+            return (T)Clone(original);
         }
 
         public static void Destroy(Object obj)
@@ -112,14 +86,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-            {
-                Engine.DestroyNow(obj);
-            }
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject;
@@ -130,10 +96,6 @@ namespace UnityEngine
             if (go != null)
             {
                 go.transform.root.gameObject.keepOnLoad = true;
-            }
-            else if (target != null)
-            {
-                target.keepOnLoad = true;
             }
         }
 
@@ -165,28 +127,9 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (var go in GameObject.All())
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (var c in go.components)
-                    {
-                        if (c is T)
-                        {
-                            list.Add((T)(object)c);
-                        }
-                    }
-                }
-            }
-            return list.ToArray();
-        }
-
         // ---- Instantiate: deep copy of the hierarchy, references into it pointed at the copies ----
 
-        static Object Clone(Object original, Transform parent, bool worldSpace, Tuple<Vector3, Quaternion> pose)
+        static Object Clone(Object original)
         {
             if (IsNull(original))
             {
@@ -217,21 +160,9 @@ namespace UnityEngine
             rootCopy.name = sourceGo.name + "(Clone)";
 
             Transform t = rootCopy.transform;
-            if (parent != null)
-            {
-                t.SetParentRaw(parent, worldSpace);
-            }
-            if (pose != null)
-            {
-                t.position = pose.Item1;
-                t.rotation = pose.Item2;
-            }
-            else if (parent == null)
-            {
-                t.position = sourceGo.transform.position;
-                t.rotation = sourceGo.transform.rotation;
-                t.localScale = sourceGo.transform.localScale;
-            }
+            t.position = sourceGo.transform.position;
+            t.rotation = sourceGo.transform.rotation;
+            t.localScale = sourceGo.transform.localScale;
             Engine.RefreshActive(rootCopy);
             if (original is GameObject)
             {

@@ -16,12 +16,11 @@ namespace UnityEngine
         FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = 14,
         FreezeRotation = 112,
         FreezeAll = 126,
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         [NonSerialized] internal readonly int id;
         [NonSerialized] internal Vector3 min;
@@ -46,10 +45,7 @@ namespace UnityEngine
         }
 
         /// <summary>Works out the world-space axis-aligned box into min/max.</summary>
-        internal virtual void UpdateBounds()
-        {
-            min = max = transform.position;
-        }
+        internal abstract void UpdateBounds();
 
         internal void SetBox(Vector3 localCenter, Vector3 localSize)
         {
@@ -84,7 +80,6 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
         public RigidbodyConstraints constraints { get; set; }
 
         public Rigidbody()
@@ -110,9 +105,8 @@ namespace UnityEngine
         }
 
         /// <summary>A push away from the position, falling off linearly to nothing at the radius.</summary>
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f)
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
-            explosionPosition.y -= upwardsModifier;
             Vector3 d = position - explosionPosition;
             float dist = d.magnitude;
             if (explosionRadius > 0f && dist > explosionRadius)
@@ -121,7 +115,7 @@ namespace UnityEngine
             }
             float falloff = explosionRadius > 0f ? 1f - dist / explosionRadius : 1f;
             Vector3 dir = dist > 0f ? d / dist : Vector3.up;
-            velocity += dir * (explosionForce * falloff / Mathf.Max(mass, 1e-4f) * Time.fixedDeltaTime);
+            velocity += dir * (explosionForce * falloff * Time.fixedDeltaTime);
         }
 
         internal bool Frozen(int axis)
@@ -138,9 +132,7 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
 
         public GameObject gameObject
         {
@@ -156,18 +148,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "ground" };
-
-        public int value;
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int bits)
-        {
-            return new LayerMask { value = bits };
-        }
 
         public static int NameToLayer(string layerName)
         {
@@ -349,13 +329,9 @@ namespace UnityEngine
             object value = other;
             if (!trigger)
             {
-                Vector3 vs = self.body != null ? self.body.velocity : Vector3.zero;
-                Vector3 vo = other.body != null ? other.body.velocity : Vector3.zero;
                 value = new Collision
                 {
                     collider = other,
-                    rigidbody = other.body,
-                    relativeVelocity = vo - vs,
                     contacts = point == null ? new ContactPoint[0] : new[] { new ContactPoint { point = (Vector3)point } },
                 };
             }
@@ -480,11 +456,6 @@ namespace UnityEngine
                 Vector3 dir = (sc.min + sc.max - fc.min - fc.max).normalized;
                 slow.velocity = (dir == Vector3.zero ? fast.velocity.normalized : dir) * speed;
             }
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end)
-        {
-            return Linecast(start, end, ~0);
         }
 
         /// <summary>True when the segment enters a live collider on one of the mask's layers

@@ -47,7 +47,6 @@ namespace UnityEngine
     public class Material : Object
     {
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
@@ -66,7 +65,6 @@ namespace UnityEngine
         {
             name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
         }
@@ -90,28 +88,17 @@ namespace UnityEngine
 
         public void SetFloat(string propertyName, float value)
         {
-            floats[propertyName] = value;
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            float f;
-            return floats.TryGetValue(propertyName, out f) ? f : 0f;
         }
     }
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -134,7 +121,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
 
         /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
         public static Camera main
@@ -167,7 +154,7 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public Camera worldCamera { get; set; }
+        public Camera worldCamera { get; }
     }
 
     public static class RectTransformUtility
@@ -183,7 +170,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 
     public class ParticleSystem : Component
@@ -197,23 +183,20 @@ namespace UnityEngine
 
         public void Play(bool withChildren = true)
         {
-            SetPlaying(true, withChildren);
+            SetPlaying(true);
         }
 
-        public void Stop(bool withChildren = true)
+        public void Stop()
         {
-            SetPlaying(false, withChildren);
+            SetPlaying(false);
         }
 
-        void SetPlaying(bool value, bool withChildren)
+        void SetPlaying(bool value)
         {
             playing = value;
-            if (withChildren)
+            foreach (var ps in GetComponentsInChildren<ParticleSystem>())
             {
-                foreach (var ps in GetComponentsInChildren<ParticleSystem>())
-                {
-                    ps.playing = value;
-                }
+                ps.playing = value;
             }
         }
     }

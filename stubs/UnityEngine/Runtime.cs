@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static float time { get; private set; }
@@ -19,7 +18,6 @@ namespace UnityEngine
 
         internal static void BeginFrame(float frameTime)
         {
-            unscaledDeltaTime = frameTime;
             deltaTime = frameTime * timeScale;
             time += deltaTime;
             unscaledTime += frameTime;
@@ -30,7 +28,6 @@ namespace UnityEngine
         internal static void ResetClock()
         {
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
             time = 0f;
@@ -43,13 +40,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         LeftArrow,
         RightArrow,
-        UpArrow,
-        DownArrow,
-        Space,
-        Escape,
     }
 
     /// <summary>Input for the coming frame, set by the example or a test before Engine.Step.</summary>
@@ -130,9 +122,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
-        WindowsEditor,
-        Android,
         IPhonePlayer,
     }
 
@@ -154,7 +143,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception,
@@ -192,8 +180,6 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color;
-
         public static void DrawLine(Vector3 from, Vector3 to)
         {
         }
@@ -202,7 +188,7 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawIcon(Vector3 center, string name, bool allowScaling = true)
+        public static void DrawIcon(Vector3 center, string name)
         {
         }
     }
@@ -219,16 +205,12 @@ namespace UnityEngine
     {
         public string text = "";
 
-        /// <summary>The last text copied, standing for the system clipboard.</summary>
-        public static string clipboard = "";
-
         public void OnFocus()
         {
         }
 
         public void Copy()
         {
-            clipboard = text;
             Debug.Log("[clipboard] " + text);
         }
     }
@@ -269,13 +251,6 @@ namespace UnityEngine
 
     public sealed class MultilineAttribute : PropertyAttribute
     {
-        public MultilineAttribute()
-        {
-        }
-
-        public MultilineAttribute(int lines)
-        {
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

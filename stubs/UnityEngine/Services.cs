@@ -11,19 +11,11 @@ namespace UnityEngine.Analytics
     public enum AnalyticsResult
     {
         Ok,
-        NotInitialized,
-        AnalyticsDisabled,
-        TooManyItems,
-        SizeLimitReached,
-        TooManyRequests,
-        InvalidData,
-        UnsupportedPlatform,
     }
 
     public enum AcquisitionType
     {
         Soft,
-        Premium,
     }
 
     public static class AnalyticsEvent
@@ -45,22 +37,22 @@ namespace UnityEngine.Analytics
 
         public static AnalyticsResult AdOffer(bool rewarded, string network = null, string placementId = null, IDictionary<string, object> eventData = null)
         {
-            return Send("AdOffer", Ad(rewarded, network, placementId), eventData);
+            return Send("AdOffer", Ad(rewarded), eventData);
         }
 
         public static AnalyticsResult AdStart(bool rewarded, string network = null, string placementId = null, IDictionary<string, object> eventData = null)
         {
-            return Send("AdStart", Ad(rewarded, network, placementId), eventData);
+            return Send("AdStart", Ad(rewarded), eventData);
         }
 
         public static AnalyticsResult AdComplete(bool rewarded, string network = null, string placementId = null, IDictionary<string, object> eventData = null)
         {
-            return Send("AdComplete", Ad(rewarded, network, placementId), eventData);
+            return Send("AdComplete", Ad(rewarded), eventData);
         }
 
         public static AnalyticsResult AdSkip(bool rewarded, string network = null, string placementId = null, IDictionary<string, object> eventData = null)
         {
-            return Send("AdSkip", Ad(rewarded, network, placementId), eventData);
+            return Send("AdSkip", Ad(rewarded), eventData);
         }
 
         public static AnalyticsResult ItemSpent(AcquisitionType currencyType, string transactionContext, float amount, string itemId,
@@ -70,10 +62,9 @@ namespace UnityEngine.Analytics
             return Send("ItemSpent", head, eventData);
         }
 
-        static string Ad(bool rewarded, string network, string placementId)
+        static string Ad(bool rewarded)
         {
-            return (rewarded ? "rewarded" : "not rewarded") + (network != null ? " network=" + network : "")
-                + (placementId != null ? " placement=" + placementId : "");
+            return rewarded ? "rewarded" : "not rewarded";
         }
 
         static string Text(object value)
@@ -96,15 +87,8 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
+    public interface ILocalUser
     {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
-    {
-        bool authenticated { get; }
         void Authenticate(Action<bool> callback);
     }
 }
@@ -117,7 +101,6 @@ namespace UnityEngine
         {
             public bool authenticated { get; set; }
             public string userName { get { return authenticated ? "Player" : ""; } }
-            public string id { get { return authenticated ? "local-player" : "0"; } }
 
             public void Authenticate(Action<bool> callback)
             {

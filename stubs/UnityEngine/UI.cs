@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public float alpha = 1f;
         public bool interactable = true;
-        public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
     }
 }
@@ -45,11 +44,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
 
@@ -60,7 +55,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
 
@@ -116,7 +111,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         /// <summary>What a tap does (the engine's pointer click): invokes onClick when the button is
@@ -187,38 +181,18 @@ namespace UnityEngine.UI
         public RectTransform fillRect;
         public Direction direction = Direction.LeftToRight;
         public SliderEvent onValueChanged = new SliderEvent();
-        [SerializeField] float m_MinValue;
-        [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value); }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value); }
-        }
-
-        /// <summary>Clamped to minValue..maxValue; a change moves the fill and raises onValueChanged.</summary>
+        /// <summary>Clamped to 0..1; a change moves the fill and raises onValueChanged.</summary>
         public float value
         {
             get { return m_Value; }
             set { Set(value); }
         }
 
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        }
-
         void Set(float input)
         {
-            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float v = Mathf.Clamp01(input);
             if (v == m_Value)
             {
                 return;
@@ -230,7 +204,7 @@ namespace UnityEngine.UI
                 bool vertical = direction == Direction.BottomToTop || direction == Direction.TopToBottom;
                 bool reverse = direction == Direction.RightToLeft || direction == Direction.TopToBottom;
                 Vector2 min = fillRect.anchorMin, max = fillRect.anchorMax;
-                float from = reverse ? 1f - normalizedValue : 0f, to = reverse ? 1f : normalizedValue;
+                float from = reverse ? 1f - v : 0f, to = reverse ? 1f : v;
                 if (vertical)
                 {
                     min.y = from;

@@ -3,12 +3,8 @@ namespace AlneNo.Vibrations
 {
     public enum HapticTypes
     {
-        Selection,
-        Success,
-        Warning,
         Failure,
         LightImpact,
-        MediumImpact,
-        HeavyImpact
+        MediumImpact
     }
 }

@@ -11,7 +11,6 @@ namespace SolrotixUtils.EasyCSV
         private class Table
         {
             public string[] header;
-            public bool keyIsFirstColumn;
             public List<string[]> rows = new List<string[]>();
         }
 
@@ -25,13 +24,12 @@ namespace SolrotixUtils.EasyCSV
 
         /// <summary>
         /// Parses text into the table tableName, replacing any table of that name. Every non-empty
-        /// line is a row (cells trimmed); row 0 is the header of column names when hasHeader, and
-        /// the first column is the key of each row when keyIsFirstColumn (else the row number).
+        /// line is a row (cells trimmed); row 0 is the header of column names, and the first column
+        /// is the key of each row (the game's one form: hasHeader and keyIsFirstColumn).
         /// </summary>
         public static void Create(string tableName, string text, bool hasHeader, bool keyIsFirstColumn)
         {
             var table = new Table();
-            table.keyIsFirstColumn = keyIsFirstColumn;
             foreach (var line in text.Split('\n'))
             {
                 if (line.Trim().Length == 0)
@@ -45,7 +43,7 @@ namespace SolrotixUtils.EasyCSV
                 }
                 table.rows.Add(cells);
             }
-            if (hasHeader && table.rows.Count > 0)
+            if (table.rows.Count > 0)
             {
                 table.header = table.rows[0];
             }
@@ -76,8 +74,7 @@ namespace SolrotixUtils.EasyCSV
                         field.SetValue(item, Convert.ChangeType(cells[c], field.FieldType, CultureInfo.InvariantCulture));
                     }
                 }
-                string key = table.keyIsFirstColumn ? cells[0] : r.ToString();
-                result[key] = (T)item;
+                result[cells[0]] = (T)item;
             }
             return result;
         }
