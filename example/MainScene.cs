@@ -1,7 +1,6 @@
 // Scene 0 as the engine would load it from the scene file that is not in the repository: camera,
 // player, GameManager, the canvas with UIManager and the scene transition, both map generators,
 // the model viewer and the sky, laid out from the prefabs.
-using AlneNo.Ads;
 using Coffee.UIExtensions;
 using UnityEngine;
 using UnityEngine.UI;
