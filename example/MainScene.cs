@@ -26,6 +26,7 @@ public static class MainScene
         var camera = cameraObject.AddComponent<Camera>();
         var follow = cameraObject.AddComponent<BhvCameraFollow>();
         follow.followAtStart = false;
+        follow.defaultRotation = new Vector3(50, 0, 0);
         cameraObject.AddComponent<BhvShake>();
 
         var player = Object.Instantiate(Prefabs.Player);
@@ -67,10 +68,14 @@ public static class MainScene
         map.debug3DText = Prefabs.Debug3DText;
         map.MAP_DEBUG = false;
         map.SHOW_DEBUG_INFO = false;
+        map.enabled = !MPopMapEditor.UseCustomMap;
 
+        // The map editor's track is laid out apart from the level's, and is the next track while
+        // the editor's custom map switch is on.
         var oldMapObject = Root("MapGeneratorOld");
+        oldMapObject.transform.position = new Vector3(0, 0, 1000);
         var oldMap = oldMapObject.AddComponent<MapGeneratorOld>();
-        oldMap.enabled = false;
+        oldMap.enabled = MPopMapEditor.UseCustomMap;
         oldMap.mapStart = Prefabs.MapStartOld;
         oldMap.mapFinal = Prefabs.MapFinalOld;
         oldMap.mapRush = Prefabs.MapRush;

@@ -1,5 +1,6 @@
 // The start: a console program doing the engine's part. It keeps PlayerPrefs in playerprefs.txt,
-// lays out scene 0, runs it at 60 frames a second of simulated time and reads commands, one a line.
+// lays out scene 0, runs it at 60 frames a second of simulated time and reads commands, one a line;
+// when they end it saves PlayerPrefs, as the engine does at quit.
 using System;
 using UnityEngine;
 
@@ -14,5 +15,6 @@ public static class Program
         while ((line = Console.ReadLine()) != null && commands.Execute(line))
         {
         }
+        PlayerPrefs.Save();
     }
 }

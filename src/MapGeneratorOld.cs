@@ -153,6 +153,7 @@ public class MapGeneratorOld : MonoBehaviour
 
         lastMapPos = new Vector3(0, 0, -BLOCK_BASE_SCALE);
         forwardMapDir = DIRECTION.UP;
+        GameManager.instance.pointMax = 0;
         lastGameSeed = Mathf.FloorToInt(Mathf.Pow(SolrotixUtils.Singleton<GameData>.Instance.levels + 1, 2));
         SolrotixUtils.Singleton<MyRandom>.Instance.SetSeed(lastGameSeed);
         LoadMapData(baseGeneratorCommand);
