@@ -42,11 +42,10 @@ public class PlayTests
     }
 
     /// <summary>A static box ahead of the wheel, its near face dz in front.</summary>
-    static GameObject BoxAhead(float dz, string tag, int layer = 0)
+    static GameObject BoxAhead(float dz, string tag)
     {
         var box = new GameObject("box");
         box.tag = tag;
-        box.layer = layer;
         box.AddComponent<BoxCollider>().size = new Vector3(12f, 4f, 1f);
         box.transform.position = Wheel + new Vector3(0f, 1f, dz + 0.5f);
         return box;
@@ -116,12 +115,38 @@ public class PlayTests
         Assert.InRange(Camera.main.transform.position.z - camera.z, 10f, 14f);
     }
 
-    [Fact]
-    public void DragSteersAndTurnPointTurns()
+    static Transform Room(string name)
     {
-        var play = Run("levels=2");
-        play.Do("drag 100");
-        Assert.InRange(Wheel.x, 2f, 5f);
+        return MapGenerator.Instance.transform.Cast<Transform>().First(t => t.name == name);
+    }
+
+    [Fact]
+    public void DragSteersThroughTheRoomsAndTurnPointTurns()
+    {
+        var play = Run("levels=3");
+        var room = Room("BEasy1");
+        play.Do("drag -60");
+        Assert.InRange(Wheel.x, -3.5f, -2f);
+        float z = Wheel.z;
+        play.Do("wait 1");
+        float before = Wheel.z - z;
+        Manager.player.position = new Vector3(Wheel.x, Wheel.y, room.position.z - 16f);
+        play.Do("wait 0.1");
+        z = Wheel.z;
+        play.Do("wait 1");
+        Assert.InRange(Wheel.z - z, before * 0.4f, before * 0.6f);
+        play.Do("wait 2");
+        z = Wheel.z;
+        play.Do("wait 1");
+        Assert.Equal(z, Wheel.z, 2);
+        var glass = room.Find("blocksGlass").GetComponentsInChildren<Rigidbody>();
+        Assert.All(glass, b => Assert.Equal(RigidbodyConstraints.FreezeAll, b.constraints));
+        int points = Manager.point;
+        play.Do("drag 40", "wait 1");
+        Assert.True(Wheel.z > room.position.z + 6f);
+        Assert.All(glass, b => Assert.Equal(RigidbodyConstraints.None, b.constraints));
+        Assert.True(Manager.point > points);
+
         var turn = MapGenerator.Instance.GetComponentInChildren<CollideTurn>().transform;
         Manager.player.position = new Vector3(Wheel.x, Wheel.y, turn.position.z - 3f);
         play.Do("wait 1.5");
@@ -251,14 +276,16 @@ public class PlayTests
     }
 
     [Fact]
-    public void WheelStopsShortOfWallAhead()
+    public void WheelStopsShortOfWallAheadOnlyWhenSteeredIntoIt()
     {
         var play = Run("levels=3");
-        var wall = BoxAhead(5f, "Untagged", LayerMask.NameToLayer("ground"));
+        float wall = Room("BEasy1").Find("wall").position.z - 0.5f;
+        Manager.player.position = new Vector3(Wheel.x, Wheel.y, wall - 4f);
         play.Do("wait 1");
-        float gap = wall.transform.position.z - 0.5f - Wheel.z;
-        Assert.InRange(gap, 1.5f, 2f);
-        play.Do("wait 0.5");
-        Assert.Equal(gap, wall.transform.position.z - 0.5f - Wheel.z, 2);
+        Assert.True(Wheel.z > wall + 4f);
+        play.Do("drag -60");
+        Manager.player.position = new Vector3(Wheel.x, Wheel.y, wall - 4f);
+        play.Do("wait 1");
+        Assert.InRange(wall - Wheel.z, 1.5f, 2f);
     }
 }

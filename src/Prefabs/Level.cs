@@ -367,7 +367,8 @@ public static partial class Prefabs
 
     // ----- tutorials and rooms -----
     // Most points stand across the middle of the lane, where the wheel runs unless steered; a few
-    // stand off to the left; the danger boxes stand off to the right. The lane's left edge is free.
+    // stand off to the left; the danger boxes stand off to the right. The lane's left edge is free but
+    // for BEasy1's wall.
 
     static GameObject TutorialDrag()
     {
@@ -425,6 +426,15 @@ public static partial class Prefabs
         BlockRow(b, 0f, 2f, 0f);
         BlockPair(b, 4f, 1f);
         PackBlocks(room, 17f);
+        var area = Add<GameEffectArea>(TriggerBox("slowArea", room, new Vector3(0f, 2f, -12f), new Vector3(Lane - 1f, 4f, 12f)));
+        area.type = GameEffectArea.EFFECT_TYPE.SLOW_DOWN;
+        area.effectRatio = 0.5f;
+        // A wall on the lane's left: a wheel steered into it stops short of it.
+        GroundBox("wall", room, new Vector3(-3.75f, 1.5f, 0f), new Vector3(3.5f, 3f, 1f));
+        // Crossing the trap line frees the glass blocks, which their group holds in place.
+        var trap = Add<GameTriggeredTrap>(TriggerBox("trap", room, new Vector3(0f, 1.5f, 2f), new Vector3(Lane - 1f, 3f, 1f)));
+        trap.triggerGroup = b.gameObject;
+        trap.type = GameTriggeredTrap.TYPE.UNLOCK_BODY;
         return room.gameObject;
     }
 
