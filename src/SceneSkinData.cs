@@ -1,7 +1,9 @@
-// The game's scene skin asset: per skin the floor colour, the sky tint and the sky exposure.
 using System;
 using UnityEngine;
 
+/// <summary>
+/// Scene skin asset: per skin the floor colour, the sky tint and the sky exposure.
+/// </summary>
 public class SceneSkinData : ScriptableObject
 {
     [Serializable]

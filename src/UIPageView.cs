@@ -1,8 +1,11 @@
-// The game's page view: the children of a content holder are pages side by side; a horizontal drag turns one page.
 using System;
 using DG.Tweening;
 using UnityEngine;
 
+/// <summary>
+/// Page view: the children of a content holder are pages side by side; a horizontal drag turns one
+/// page.
+/// </summary>
 public class UIPageView : MonoBehaviour
 {
     /// <summary>The holder whose children are the pages, moved along x to show one page.</summary>
@@ -24,7 +27,7 @@ public class UIPageView : MonoBehaviour
         originX = content.localPosition.x;
     }
 
-    public int PageCount
+    public int pageCount
     {
         get { return content.childCount; }
     }
@@ -35,7 +38,7 @@ public class UIPageView : MonoBehaviour
     /// </summary>
     public void PageTo(int page, bool immediately)
     {
-        currentPage = Mathf.Clamp(page, 0, Mathf.Max(0, PageCount - 1));
+        currentPage = Mathf.Clamp(page, 0, Mathf.Max(0, pageCount - 1));
         MoveToCurrent(immediately);
         if (OnPageChanged != null)
         {
@@ -77,7 +80,7 @@ public class UIPageView : MonoBehaviour
             {
                 page--;
             }
-            if (page >= 0 && page < PageCount && page != currentPage)
+            if (page >= 0 && page < pageCount && page != currentPage)
             {
                 PageTo(page, false);
             }

@@ -1,7 +1,10 @@
-// The game's typewriter label: types the Text on its object out letter by letter, skippable, with a completion callback.
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// Typewriter label: types the Text on its object out letter by letter, skippable, with a
+/// completion callback.
+/// </summary>
 public class UITextType : MonoBehaviour
 {
     public delegate void OnComplete();

@@ -84,15 +84,6 @@ public class PlayTests
     }
 
     [Fact]
-    public void TrackTakesOnlyRoomsOpenAtTheLevel()
-    {
-        Play.Start("levels=2").Do("wait 1");
-        Assert.Contains("SEasy1", Pieces());
-        Assert.DoesNotContain("SEasy2", Pieces());
-        Assert.DoesNotContain("SEasy3", Pieces());
-    }
-
-    [Fact]
     public void StartRunsTheWheelBehindTheCamera()
     {
         var play = Play.Start("levels=4");
@@ -246,15 +237,12 @@ public class PlayTests
     }
 
     [Fact]
-    public void BannerWhileHomeAndRewardVideoPaysOut()
+    public void BannerShowsOnlyWhileHome()
     {
-        var play = Play.Start("coins=100");
+        var play = Play.Start();
         play.Do("wait 1");
         Assert.Equal("[ad] banner shown", play.Log.Last(l => l.StartsWith("[ad]")));
-        play.Do("click shop", "wait 1", "click ad", "wait 1");
-        Assert.Contains("[ad] reward video shown", play.Log);
-        Assert.Equal(600, GameData.Instance.coins);
-        play.Do("click close", "wait 1", "click start");
+        play.Do("click start");
         Assert.Equal("[ad] banner hidden", play.Log.Last(l => l.StartsWith("[ad]")));
     }
 

@@ -140,10 +140,7 @@ public static partial class Prefabs
         var go = Img(name, parent, x, y).gameObject;
         ((RectTransform)go.transform).sizeDelta = new Vector2(600f, 40f);
         var slider = go.AddComponent<Slider>();
-        var fill = Img("fill", go.transform).rectTransform;
-        fill.anchorMin = Vector2.zero;
-        fill.anchorMax = new Vector2(0f, 1f);
-        slider.fillRect = fill;
+        slider.fillRect = Img("fill", go.transform).rectTransform;
         var roll = go.AddComponent<UIRollCustom>();
         roll.compType = UIRollCustom.ComponentType.Slider;
         return roll;

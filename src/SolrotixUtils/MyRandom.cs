@@ -1,8 +1,11 @@
-// The game's seeded random source: its own generator, so the same seed (level) always builds the same track.
 using System.Collections.Generic;
 
 namespace SolrotixUtils
 {
+    /// <summary>
+    /// Seeded random source: its own generator, so the same seed (level) always builds the same
+    /// track.
+    /// </summary>
     public class MyRandom : Singleton<MyRandom>
     {
         private System.Random random = new System.Random(0);

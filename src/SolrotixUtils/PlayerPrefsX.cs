@@ -1,9 +1,12 @@
-// The game's PlayerPrefs helpers: a bool is kept as the int 1 or 0, a bool array as a string of '1' and '0' characters.
 using System.Text;
 using UnityEngine;
 
 namespace SolrotixUtils
 {
+    /// <summary>
+    /// PlayerPrefs helpers: a bool is kept as the int 1 or 0, a bool array as a string of '1' and
+    /// '0' characters.
+    /// </summary>
     public static class PlayerPrefsX
     {
         public static void SetBool(string key, bool value)

@@ -1,6 +1,8 @@
-// The game's plain singleton base: one instance of T, created on first use.
 namespace SolrotixUtils
 {
+    /// <summary>
+    /// Plain singleton base: one instance of T, created on first use.
+    /// </summary>
     public class Singleton<T> where T : class, new()
     {
         private static T instance;

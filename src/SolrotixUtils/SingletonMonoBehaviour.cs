@@ -1,8 +1,11 @@
-// The game's behaviour singleton: finds the object of type T in the scene or creates one, and keeps it across scene loads.
 using UnityEngine;
 
 namespace SolrotixUtils
 {
+    /// <summary>
+    /// Behaviour singleton: finds the object of type T in the scene or creates one, and keeps it
+    /// across scene loads.
+    /// </summary>
     public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
     {
         private static T instance;

@@ -1,5 +1,5 @@
-// Stand-in for the Coffee.UIExtensions (UIEffect) plug-in: the effect components keep their state;
-// nothing is drawn.
+// Stand-in for the Coffee.UIExtensions (UIEffect) plug-in: empty effect components; Show and Hide
+// draw nothing and keep no state.
 using UnityEngine;
 
 namespace Coffee.UIExtensions

@@ -18,13 +18,9 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear,
-        InSine,
         OutSine,
         InOutSine,
-        InQuad,
         OutQuad,
-        InOutQuad,
         InBack,
         OutBack,
         InOutBack
@@ -96,18 +92,10 @@ namespace DG.Tweening
             const float c3 = c1 + 1f;
             switch (ease)
             {
-                case Ease.Linear:
-                    return t;
-                case Ease.InSine:
-                    return 1f - Mathf.Cos(t * Mathf.PI / 2f);
                 case Ease.OutSine:
                     return Mathf.Sin(t * Mathf.PI / 2f);
                 case Ease.InOutSine:
                     return -(Mathf.Cos(Mathf.PI * t) - 1f) / 2f;
-                case Ease.InQuad:
-                    return t * t;
-                case Ease.InOutQuad:
-                    return t < 0.5f ? 2f * t * t : 1f - (2f - 2f * t) * (2f - 2f * t) / 2f;
                 case Ease.InBack:
                     return c3 * t * t * t - c1 * t * t;
                 case Ease.OutBack:

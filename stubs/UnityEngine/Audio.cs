@@ -11,7 +11,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; }
 
         public void Play()
         {
@@ -19,10 +18,7 @@ namespace UnityEngine
             {
                 return;
             }
-            if (!mute)
-            {
-                Log(clip);
-            }
+            Log(clip);
         }
 
         public void Stop()
@@ -31,7 +27,7 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
-            if (isActiveAndEnabled && !mute)
+            if (isActiveAndEnabled)
             {
                 Log(clip);
             }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop. The example and the tests drive it: Engine.Step runs
 // one frame (pending Starts, FixedUpdate steps each followed by a physics step, Update, due Invokes
-// and coroutines, LateUpdate, end-of-frame destroys and scene loads); Engine.Reset clears all of it.
+// and coroutines, end-of-frame destroys and scene loads); Engine.Reset clears all of it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -106,7 +106,6 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Call("FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
                 RunStarts();
@@ -116,7 +115,6 @@ namespace UnityEngine
             Call("Update");
             RunInvokes();
             RunCoroutines();
-            Call("LateUpdate");
             EndOfFrame();
             Input.EndFrame();
         }

@@ -14,15 +14,12 @@ namespace UnityEngine.Events
     {
         EventDefined,
         Void,
-        Object,
         Int,
-        Float,
         String,
-        Bool,
     }
 
     /// <summary>One persistent call as the engine stores it in a prefab. Instantiate deep-copies it and
-    /// points target (and an Object argument) at the copies inside the copied hierarchy.</summary>
+    /// points target at the copy inside the copied hierarchy.</summary>
     [Serializable]
     public class PersistentCall
     {
@@ -35,8 +32,8 @@ namespace UnityEngine.Events
     /// <summary>
     /// The persistent calls of an event. Prefab builders add them with
     /// <c>AddPersistentListener(target, "Method")</c> (no argument),
-    /// <c>AddPersistentListener(target, "Method", argument)</c> (a fixed int, float, string, bool or
-    /// Object argument; null means a null Object) and, on <c>UnityEvent&lt;T0&gt;</c>,
+    /// <c>AddPersistentListener(target, "Method", argument)</c> (a fixed int or string argument) and,
+    /// on <c>UnityEvent&lt;T0&gt;</c>,
     /// <c>AddDynamicPersistentListener(target, "Method")</c> (the event's own value).
     /// The target is a GameObject or a Component; the method is a public instance method of it
     /// (a property setter is "set_name"). An unknown method throws at once.
@@ -58,29 +55,17 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, object argument)
         {
             PersistentListenerMode mode;
-            if (argument == null || argument is Object)
-            {
-                mode = PersistentListenerMode.Object;
-            }
-            else if (argument is int)
+            if (argument is int)
             {
                 mode = PersistentListenerMode.Int;
-            }
-            else if (argument is float)
-            {
-                mode = PersistentListenerMode.Float;
             }
             else if (argument is string)
             {
                 mode = PersistentListenerMode.String;
             }
-            else if (argument is bool)
-            {
-                mode = PersistentListenerMode.Bool;
-            }
             else
             {
-                throw new ArgumentException("A persistent argument is an int, float, string, bool or Object, not " + argument.GetType());
+                throw new ArgumentException("A persistent argument is an int or a string, not " + argument);
             }
             AddCall(target, methodName, mode, argument);
         }
@@ -129,13 +114,6 @@ namespace UnityEngine.Events
                             {
                                 return m;
                             }
-                        }
-                        break;
-                    case PersistentListenerMode.Object:
-                        if (ps.Length == 1 && typeof(Object).IsAssignableFrom(ps[0].ParameterType)
-                            && (call.argument == null || ps[0].ParameterType.IsInstanceOfType(call.argument)))
-                        {
-                            return m;
                         }
                         break;
                     default:

@@ -27,10 +27,6 @@ namespace UnityEngine
             components.Add(_transform);
         }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
             Engine.RefreshActive(this);

@@ -11,8 +11,6 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static float time { get; private set; }
-        public static float fixedTime { get; internal set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -20,7 +18,6 @@ namespace UnityEngine
         {
             deltaTime = frameTime * timeScale;
             time += deltaTime;
-            unscaledTime += frameTime;
             realtimeSinceStartup += frameTime;
             frameCount++;
         }
@@ -31,8 +28,6 @@ namespace UnityEngine
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
             time = 0f;
-            fixedTime = 0f;
-            unscaledTime = 0f;
             realtimeSinceStartup = 0f;
             frameCount = 0;
         }

@@ -8,8 +8,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool ignoreParentGroups;
     }
 }
 
@@ -71,32 +69,6 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
-
-        /// <summary>Interactable, and no CanvasGroup above it (up to one ignoring its parents) forbids it.</summary>
-        public virtual bool IsInteractable()
-        {
-            if (!interactable)
-            {
-                return false;
-            }
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    if (!g.interactable)
-                    {
-                        return false;
-                    }
-                    if (g.ignoreParentGroups)
-                    {
-                        break;
-                    }
-                }
-            }
-            return true;
-        }
     }
 
     public class Button : Selectable
@@ -114,10 +86,10 @@ namespace UnityEngine.UI
         }
 
         /// <summary>What a tap does (the engine's pointer click): invokes onClick when the button is
-        /// active and enabled and interactable; true when it did.</summary>
+        /// active and enabled; true when it did.</summary>
         public bool Click()
         {
-            if (!isActiveAndEnabled || !IsInteractable())
+            if (!isActiveAndEnabled)
             {
                 return false;
             }
@@ -173,52 +145,15 @@ namespace UnityEngine.UI
             TopToBottom,
         }
 
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
         public RectTransform fillRect;
         public Direction direction = Direction.LeftToRight;
-        public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] float m_Value;
 
-        /// <summary>Clamped to 0..1; a change moves the fill and raises onValueChanged.</summary>
+        /// <summary>Clamped to 0..1.</summary>
         public float value
         {
             get { return m_Value; }
-            set { Set(value); }
-        }
-
-        void Set(float input)
-        {
-            float v = Mathf.Clamp01(input);
-            if (v == m_Value)
-            {
-                return;
-            }
-            m_Value = v;
-            if (fillRect != null)
-            {
-                // The fill spans the slider from its start edge to the value, as the engine anchors it.
-                bool vertical = direction == Direction.BottomToTop || direction == Direction.TopToBottom;
-                bool reverse = direction == Direction.RightToLeft || direction == Direction.TopToBottom;
-                Vector2 min = fillRect.anchorMin, max = fillRect.anchorMax;
-                float from = reverse ? 1f - v : 0f, to = reverse ? 1f : v;
-                if (vertical)
-                {
-                    min.y = from;
-                    max.y = to;
-                }
-                else
-                {
-                    min.x = from;
-                    max.x = to;
-                }
-                fillRect.anchorMin = min;
-                fillRect.anchorMax = max;
-            }
-            onValueChanged.Invoke(v);
+            set { m_Value = Mathf.Clamp01(value); }
         }
     }
 }

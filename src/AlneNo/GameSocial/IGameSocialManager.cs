@@ -1,6 +1,9 @@
-// The game's social service interface: sign-in, achievements and leaderboards, as GameSocialManager offers them.
 namespace AlneNo.GameSocial
 {
+    /// <summary>
+    /// Social service interface: sign-in, achievements and leaderboards, as GameSocialManager
+    /// offers them.
+    /// </summary>
     public interface IGameSocialManager
     {
         void Init();

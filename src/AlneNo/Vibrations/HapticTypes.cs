@@ -1,6 +1,8 @@
-// The game's kinds of haptic feedback.
 namespace AlneNo.Vibrations
 {
+    /// <summary>
+    /// Kinds of haptic feedback.
+    /// </summary>
     public enum HapticTypes
     {
         Failure,

@@ -1,9 +1,12 @@
-// The game's vibration switch and pulses: the switch is kept in the player's preferences, a pulse goes to Handheld.Vibrate.
 using UnityEngine;
 using SolrotixUtils;
 
 namespace AlneNo.Vibrations
 {
+    /// <summary>
+    /// Vibration switch and pulses: the switch is kept in the player's preferences, a pulse goes to
+    /// Handheld.Vibrate.
+    /// </summary>
     public class VibrationController : SingletonMonoBehaviour<VibrationController>
     {
         private const string KEY_CAN_VIBRATE = "_can_vibrate";

@@ -1,4 +1,3 @@
-// The game's CSV tables: parses a text table once under a name, then converts its rows into objects keyed by their first column.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,6 +5,10 @@ using System.Reflection;
 
 namespace SolrotixUtils.EasyCSV
 {
+    /// <summary>
+    /// CSV tables: parses a text table once under a name, then converts its rows into objects keyed
+    /// by their first column.
+    /// </summary>
     public static class CsvHelper
     {
         private class Table
