@@ -42,13 +42,12 @@ public class PlayTests
     }
 
     /// <summary>A static box ahead of the wheel, its near face dz in front.</summary>
-    static GameObject BoxAhead(float dz, string tag)
+    static void BoxAhead(float dz, string tag)
     {
         var box = new GameObject("box");
         box.tag = tag;
         box.AddComponent<BoxCollider>().size = new Vector3(12f, 4f, 1f);
         box.transform.position = Wheel + new Vector3(0f, 1f, dz + 0.5f);
-        return box;
     }
 
     [Fact]
