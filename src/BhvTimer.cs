@@ -50,6 +50,7 @@ public class BhvTimer : MonoBehaviour
     public void StartTimer()
     {
         loopTime = 0;
+        curTime = 0;
         isRunning = true;
         // The first interval is always exactly targetTime. The random offset applies only from the
         // second interval on.

@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            if (OpenAdManager.Instance.isFullScreenAdLoaded)
+            if (!OpenAdManager.Instance.isFullScreenAdLoaded)
             {
                 OpenAdManager.Instance.LoadFullScreenVideoAd();
             }

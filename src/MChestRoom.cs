@@ -56,6 +56,7 @@ public class MChestRoom : MonoBehaviour
     /// </summary>
     public void OnRewardVideoAdFinish(bool reward)
     {
+        if (!reward) return;
         UnityEngine.Analytics.AnalyticsEvent.AdComplete(true, null, null, null);
         SingletonMonoBehaviour<AudioManager>.Instance.Play("get_key", 1f);
         this.hasPlayAd = true;
@@ -94,6 +95,10 @@ public class MChestRoom : MonoBehaviour
             {
                 unUnlockSkin.Add(cellIndex);
             }
+        }
+        if (unUnlockSkin.Count == 0)
+        {
+            return -1;
         }
         var randSkin = Random.Range(0, unUnlockSkin.Count);
         return unUnlockSkin[randSkin];

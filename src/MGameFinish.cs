@@ -94,7 +94,7 @@ public class MGameFinish : MonoBehaviour {
             });
         }
 
-        Invoke ("OnFinishReward", count * 0.1f + 0.35f);
+        Invoke ("OnFinishReward", count * 0.1f + 0.75f);
     }
 
     //  金币动画结束

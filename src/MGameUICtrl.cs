@@ -34,6 +34,7 @@ public class MGameUICtrl : MonoBehaviour {
     float waitCreateTextTime = waitCreateTextTimeMax;
     const float waitCreateTextTimeMax = 0.1f;
     int waitCreatePointCount;
+    Vector3 waitCreatePointPosition;
 
     public float progress {
         get {
@@ -105,11 +106,15 @@ public class MGameUICtrl : MonoBehaviour {
     private void Update () {
         if (waitCreateTextTime >= 0) {
             waitCreateTextTime -= Time.deltaTime;
+            if (waitCreateTextTime < 0 && waitCreatePointCount > 0) {
+                GetPointFromWorld (waitCreatePointPosition, 0);
+            }
         }
     }
     public void GetPointFromWorld (Vector3 position, int score) {
         if (waitCreateTextTime >= 0) {
             waitCreatePointCount += score;
+            waitCreatePointPosition = position;
             return;
         } else {
             waitCreateTextTime = waitCreateTextTimeMax;
@@ -131,7 +136,7 @@ public class MGameUICtrl : MonoBehaviour {
                 GameManager.instance.point += score;
                 ///设置动画起始点
                 float delay = Random.Range (0, 0.5f);
-                DOTweenModuleUI.DOFade (label.GetComponent<Text> (), 0, 0.3f).SetDelay (delay).From (255).SetEase (Ease.InOutSine);
+                DOTweenModuleUI.DOFade (label.GetComponent<Text> (), 0, 0.3f).SetDelay (delay).From (1).SetEase (Ease.InOutSine);
                 label.transform.DOScale (new Vector3 (0.3f, 0.3f, 0.3f), 1.4f + delay).From (new Vector3 (2f, 2f, 2f));
                 label.transform.DOLocalMove (collectRollNumber.transform.localPosition, 0.3f + delay, false).SetEase (Ease.InBack).onComplete = delegate () {
                     cubeCount = GameManager.instance.point;

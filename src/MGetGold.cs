@@ -52,6 +52,7 @@ public class MGetGold : MonoBehaviour {
 
     //===== AD Finish =====
     private void OnRewardVideoAdFinish (bool reward) {
+        if (!reward) return;
         AnalyticsEvent.AdComplete (true);
         hasPlayAd = true;
         rewardGold *= 3;

@@ -110,19 +110,6 @@ public class PlayerCtrl : MonoBehaviour
         bool moveLeft = false;
         bool moveRight = false;
 
-        // Press stores the drag start and release zeroes it. While held, x == 0 counts as "no
-        // start" and is refilled from the pointer.
-        if (Input.GetMouseButtonDown(0))
-        {
-            dragStartPoint = Input.mousePosition;
-        }
-        else if (Input.GetMouseButtonUp(0))
-        {
-            dragStartPoint.x = 0.0f;
-            dragStartPoint.y = 0.0f;
-            dragStartPoint.z = 0.0f;
-        }
-
         if (Input.GetMouseButton(0))
         {
             if (dragStartPoint.x == 0.0f)
@@ -254,7 +241,7 @@ public class PlayerCtrl : MonoBehaviour
     /// </summary>
     public void OnTurnDirection(Transform trans)
     {
-        float rotation = trans.rotation.eulerAngles.y;
+        float rotation = Mathf.Round(trans.rotation.eulerAngles.y / 90.0f) * 90.0f % 360.0f;
         baseMovePosition = trans.position;
         var wheelTransform = transform.Find("wheel");
 
@@ -437,6 +424,20 @@ public class PlayerCtrl : MonoBehaviour
 
     void Update()
     {
+        // Press stores the drag start and release zeroes it. While held, x == 0 counts as "no
+        // start" and is refilled from the pointer. Read every frame, as a press or release lasts one
+        // frame and FixedUpdate does not run on every frame.
+        if (Input.GetMouseButtonDown(0))
+        {
+            dragStartPoint = Input.mousePosition;
+        }
+        else if (Input.GetMouseButtonUp(0))
+        {
+            dragStartPoint.x = 0.0f;
+            dragStartPoint.y = 0.0f;
+            dragStartPoint.z = 0.0f;
+        }
+
         CheckLinecastState();
     }
 

@@ -52,7 +52,7 @@ public class SceneTransitionCtrl : MonoBehaviour
         logo.transform.DOScale(new Vector3(0.8f, 0.8f, 0.8f), 0.5f).SetDelay(0.5f).From(new Vector3(0, 0, 0), true)
             .SetEase(Ease.OutBack);
 
-        logo.GetComponent<Image>().DOFade(255f, 0.8f).SetDelay(0.5f).From(0, true).onComplete += () =>
+        logo.GetComponent<Image>().DOFade(1f, 0.8f).SetDelay(0.5f).From(0, true).onComplete += () =>
         {
             if (action != null)
             {

@@ -65,6 +65,7 @@ public class UIAtlasFrame : MonoBehaviour
         {
             frame = defaultSprite;
             _index = 0;
+            GetComponent<Image>().sprite = frame;
             return frame.name;
         }
         GetComponent<Image>().sprite = frame;

@@ -43,7 +43,7 @@ public class UIManager : MonoBehaviour {
         {
             //获得该LIST里找到的预制体
             var Window3D = item.GetComponent<T>();  
-            if (Window3D != null)
+            if ((Window3D as Object) != null)
             {
                 //临时对象的实例化
                 var wnd = (GameObject)Instantiate(item);

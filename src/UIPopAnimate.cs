@@ -100,7 +100,7 @@ public class UIPopAnimate : MonoBehaviour
         var con = content;
         var speed = speedPopIn;
         //================= 渐变实现 ================
-        var value = image.color.a;
+        var value = image ? image.color.a : 0;
         if (image)
         {
             // The alpha read above is the fade target, so the image's current alpha is where it
@@ -152,19 +152,19 @@ public class UIPopAnimate : MonoBehaviour
             case ANIMATE_STATE.MOVE_UP:
                 // localpos was captured before this offset, so it is the resting position the
                 // tween returns to.
-                contentRect.localPosition = new Vector3(contentRect.localPosition.x, contentRect.localPosition.y - downHeight, contentRect.position.z);
+                contentRect.localPosition = new Vector3(contentRect.localPosition.x, contentRect.localPosition.y - downHeight, contentRect.localPosition.z);
                 tween = contentRect.DOLocalMoveY(localpos.y, speed).SetEase(easePopIn);
                 break;
             case ANIMATE_STATE.MOVE_DOWN:
-                contentRect.localPosition = new Vector3(contentRect.localPosition.x, contentRect.localPosition.y + downHeight, contentRect.position.z);
+                contentRect.localPosition = new Vector3(contentRect.localPosition.x, contentRect.localPosition.y + downHeight, contentRect.localPosition.z);
                 tween = contentRect.DOLocalMoveY(localpos.y, speed).SetEase(easePopIn);
                 break;
             case ANIMATE_STATE.MOVE_LEFT:
-                contentRect.localPosition = new Vector3(contentRect.localPosition.x + downWidth, contentRect.localPosition.y, contentRect.position.z);
+                contentRect.localPosition = new Vector3(contentRect.localPosition.x + downWidth, contentRect.localPosition.y, contentRect.localPosition.z);
                 tween = contentRect.DOLocalMoveX(localpos.x, speed).SetEase(easePopIn);
                 break;
             case ANIMATE_STATE.MOVE_RIGHT:
-                contentRect.localPosition = new Vector3(contentRect.localPosition.x - downWidth, contentRect.localPosition.y, contentRect.position.z);
+                contentRect.localPosition = new Vector3(contentRect.localPosition.x - downWidth, contentRect.localPosition.y, contentRect.localPosition.z);
                 tween = contentRect.DOLocalMoveX(localpos.x, speed).SetEase(easePopIn);
                 break;
             // NONE and FADE only fade. The scale tween from 1 to 1 still gives a completion to
@@ -194,13 +194,13 @@ public class UIPopAnimate : MonoBehaviour
         var con = content;
         var speed = speedPopOut;
         //================= 渐变实现 ================
-        var value = image.color.a;
+        var value = image ? image.color.a : 0;
         //================= 渐变实现 ================
         DOTween.To(() => { return canvasGroup.alpha; }, x => canvasGroup.alpha = x, 0, speed);
         //================= 缩放实现 ================
         Tween tween = null;
         // Move targets are measured from the content's position at the moment the exit starts.
-        float easeValue = easeValuePopIn;
+        float easeValue = easeValuePopOut;
         RectTransform contentRect = con.GetComponent<RectTransform>();
         float downHeight = Screen.height * easeValue;
         float downWidth = Screen.width * easeValue;
@@ -210,29 +210,29 @@ public class UIPopAnimate : MonoBehaviour
                 tween = con.transform.DOScale(1 - easeValue, speed);
                 break;
             case ANIMATE_STATE.SPREAD:
-                tween = con.transform.DOScale(easeValue * 5 + 1, speed).SetEase(easePopIn);
+                tween = con.transform.DOScale(easeValue * 5 + 1, speed).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.ROTATE_X:
-                tween = con.transform.DOLocalRotate(new Vector3(360 * (easeValue - 0.5f), 0, 0), speed, RotateMode.FastBeyond360).SetEase(easePopIn);
+                tween = con.transform.DOLocalRotate(new Vector3(360 * (easeValue - 0.5f), 0, 0), speed, RotateMode.FastBeyond360).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.ROTATE_Y:
-                tween = con.transform.DOLocalRotate(new Vector3(0, 360 * (easeValue - 0.5f), 0), speed, RotateMode.FastBeyond360).SetEase(easePopIn);
+                tween = con.transform.DOLocalRotate(new Vector3(0, 360 * (easeValue - 0.5f), 0), speed, RotateMode.FastBeyond360).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.ROTATE_Z:
-                tween = con.transform.DOLocalRotate(new Vector3(0, 0, 360 * (easeValue - 0.5f)), speed, RotateMode.FastBeyond360).SetEase(easePopIn);
+                tween = con.transform.DOLocalRotate(new Vector3(0, 0, 360 * (easeValue - 0.5f)), speed, RotateMode.FastBeyond360).SetEase(easePopOut);
                 break;
 
             case ANIMATE_STATE.MOVE_UP:
-                tween = contentRect.DOLocalMoveY(contentRect.localPosition.y + downHeight, speed).SetEase(easePopIn);
+                tween = contentRect.DOLocalMoveY(contentRect.localPosition.y + downHeight, speed).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.MOVE_DOWN:
-                tween = contentRect.DOLocalMoveY(contentRect.localPosition.y - downHeight, speed).SetEase(easePopIn);
+                tween = contentRect.DOLocalMoveY(contentRect.localPosition.y - downHeight, speed).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.MOVE_LEFT:
-                tween = contentRect.DOLocalMoveX(contentRect.localPosition.x - downWidth, speed).SetEase(easePopIn);
+                tween = contentRect.DOLocalMoveX(contentRect.localPosition.x - downWidth, speed).SetEase(easePopOut);
                 break;
             case ANIMATE_STATE.MOVE_RIGHT:
-                tween = contentRect.DOLocalMoveX(contentRect.localPosition.x + downWidth, speed).SetEase(easePopIn);
+                tween = contentRect.DOLocalMoveX(contentRect.localPosition.x + downWidth, speed).SetEase(easePopOut);
                 break;
             default:
                 // For example, easeValuePopOut 0.3 shrinks the content to 0.3 scale.

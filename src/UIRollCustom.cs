@@ -76,7 +76,7 @@ public class UIRollCustom : MonoBehaviour
         {
             // After the wait, ActiveScroll is called by name, so renaming it stops delayed
             // scrolls.
-            if (!isDelayWait) Invoke("ActiveScroll", runWaitTimer);
+            if (!isDelayWait) { isDelayWait = true; Invoke("ActiveScroll", runWaitTimer); }
         }
         else
         {

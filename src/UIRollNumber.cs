@@ -287,6 +287,7 @@ public class UIRollNumber : MonoBehaviour
 		if (Mathf.Abs (this.value - this._targetValue) <= 0.001f)
 		{
 			this.value = this._targetValue;
+			this.UpdateText ();
 
 			this.scrollEndEvent.Invoke ();
 

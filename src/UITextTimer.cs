@@ -152,7 +152,7 @@ public class UITextTimer : MonoBehaviour
 		float second = (Mathf.Floor (overMilliSeconds / 1000 % 60));
 		float mins = (Mathf.Floor (overMilliSeconds / 1000 / 60 % 60));
 		float hours = (Mathf.Floor (overMilliSeconds / 1000 / 60 / 60 % 24));
-		string milestr = (mileSecond < 100 ? "0" : "") + mileSecond;
+		string milestr = (mileSecond < 10 ? "00" : mileSecond < 100 ? "0" : "") + mileSecond;
 		string secStr = (second < 10 ? "0" : "") + second;
 		string mStr = (mins < 10 ? "0" : "") + mins;
 		string hStr = (hours < 10 ? "0" : "") + hours;

@@ -227,6 +227,12 @@ public class BehaviourTests
         timer.StopTimer();
         Engine.Run(1f, 0.125f);
         Assert.Equal(7, fired);
+        timer.StartTimer(0.5f);
+        Engine.Run(0.375f, 0.125f);
+        timer.StopTimer();
+        timer.StartTimer(0.5f);
+        Engine.Run(0.25f, 0.125f);
+        Assert.Equal(7, fired);
     }
 
     [Fact]

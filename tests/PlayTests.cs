@@ -138,6 +138,7 @@ public class PlayTests
         Assert.True(Manager.point > points);
 
         var turn = MapGenerator.Instance.GetComponentInChildren<CollideTurn>().transform;
+        turn.rotation = Quaternion.Euler(0f, turn.eulerAngles.y - 0.001f, 0f);
         Manager.player.position = new Vector3(Wheel.x, Wheel.y, turn.position.z - 3f);
         play.Do("wait 1.5");
         Assert.Equal(turn.eulerAngles.y, Manager.player.eulerAngles.y, 1);
@@ -147,12 +148,35 @@ public class PlayTests
         Assert.Equal(at.z, Wheel.z, 1);
     }
 
+    /// <summary>A press or release on a frame with no physics step still starts or ends the drag.</summary>
+    [Fact]
+    public void TapsBetweenPhysicsStepsStartAFreshDrag()
+    {
+        var play = Run("levels=2");
+        play.Do("drag 60", "wait 1");
+        float x = Wheel.x;
+        foreach (var at in new[] { 540f, 200f })
+        {
+            Input.mousePosition = new Vector3(at, 960f, 0f);
+            Input.SetMouseButton(true);
+            Engine.Step(0.001f);
+            play.Do("wait 0.5");
+            Input.SetMouseButton(false);
+            Engine.Step(0.001f);
+        }
+        Assert.Equal(x, Wheel.x, 1);
+    }
+
     [Fact]
     public void HitBlocksPayTheirPoints()
     {
         var play = Run("levels=2");
+        Manager.GetBlockScore(Wheel, 5);
+        Manager.GetBlockScore(Wheel, 7);
+        play.Do("wait 0.2");
+        Assert.Equal(12, Manager.point);
         play.Do("wait 4");
-        Assert.True(Manager.point > 0);
+        Assert.True(Manager.point > 12);
         Assert.Contains(": +", play.Screen());
         Assert.Equal(Manager.point + "/" + Manager.pointTarget, Object.FindObjectOfType<TargetNumberCtrl>().textMesh.text);
     }

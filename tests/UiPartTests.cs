@@ -33,6 +33,9 @@ public class UiPartTests
         Assert.Equal("icon_0", image.sprite.name);
         frame.frameName = "icon_3";
         Assert.Equal("icon_3", image.sprite.name);
+        frame.defaultSprite = new Sprite("blank", 5, 5);
+        frame.frameName = "icon_9";
+        Assert.Equal("blank", image.sprite.name);
     }
 
     [Fact]
@@ -103,7 +106,7 @@ public class UiPartTests
     {
         Engine.Reset();
         var content = new GameObject("Content").AddComponent<RectTransform>();
-        var pop = Make<UIPopAnimate>(p => { p.darkImage = Make<Image>(); p.content = content.gameObject; p.delayEndTime = 1f; });
+        var pop = Make<UIPopAnimate>(p => { p.content = content.gameObject; p.delayEndTime = 1f; });
         Engine.Run(1.4f);
         Assert.Equal(1f, pop.GetComponent<CanvasGroup>().alpha);
         Engine.Run(0.8f);
@@ -130,6 +133,12 @@ public class UiPartTests
         Engine.Run(1f);
         Assert.Equal(0.2f, slider.value);
         Assert.Equal(1, ended);
+        roll.lerpValue = 0.5f;
+        roll.targetValue = 0.5f;
+        Engine.Run(0.4f);
+        roll.targetValue = 0.5f;
+        Engine.Run(1f);
+        Assert.Equal(2, ended);
     }
 
     [Theory]
@@ -176,6 +185,10 @@ public class UiPartTests
         Engine.Run(3f);
         Assert.Equal("+100 coins", roll.textLabel.text);
         Assert.Equal(1, ended);
+        roll.valueType = UIRollNumber.VALUE_TYPE.KMBT_FIXED2;
+        roll.targetValue = 1000;
+        Engine.Run(4f);
+        Assert.Equal("+1.00K coins", roll.textLabel.text);
     }
 
     [Theory]
