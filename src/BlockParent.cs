@@ -23,6 +23,7 @@ public class BlockParent : MonoBehaviour
         var transforms = GetComponentsInChildren<Transform>();
         foreach (Transform t in transforms)
         {
+            if (t == transform) continue;
 
             if (!t.gameObject.GetComponent<Block>())
             {

@@ -123,6 +123,8 @@ public class MapGenerator : MonoBehaviour {
         forwardMapDir = DIRECTION.UP;
 
         GameManager.instance.pointMax = 0;
+        mapMaxPoint = 0;
+        mapTargetPoint = 0;
 
         //Generate new map
         if (curLevel == 1 || curLevel == GameConfig.DangerBlockLevel){

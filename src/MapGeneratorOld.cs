@@ -122,6 +122,8 @@ public class MapGeneratorOld : MonoBehaviour
         defaultExtraCommand.blockSizes = new List<MapBlocksData.SizeType>();
         defaultExtraCommand.blockTypes = new List<MapBlocksData.MetrialType>();
         defaultExtraCommand.mapTypes = new List<MapUnitData.UnitType>();
+        lastExtraCommand.generateFillPercentage = 1;
+        defaultExtraCommand.generateFillPercentage = 1;
     }
 
     void Start()
@@ -167,7 +169,7 @@ public class MapGeneratorOld : MonoBehaviour
     private string FilterExtraCommand(string command)
     {
         string target = command;
-        Regex originCommand = new Regex(@"(?<str>\w+)");
+        Regex originCommand = new Regex(@"(?<str>[\w*]+)");
         return originCommand.Match(target).Groups[0].ToString();
     }
 
@@ -349,9 +351,10 @@ public class MapGeneratorOld : MonoBehaviour
             default:
 
                 int size = 0;
+                // An unknown or empty segment is a floor of size 0, which lays nothing.
+                info.type = CommandType.MAP_CREATE;
                 if (int.TryParse(strAction, out size))
                 {
-                    info.type = CommandType.MAP_CREATE;
                     info.size = size;
                     info.dir = forwardMapDir;
                 }
@@ -362,11 +365,11 @@ public class MapGeneratorOld : MonoBehaviour
         return info;
     }
 
-    private void CopyExtraCommand(MapGeneratorOld.ExtraCommand target, MapGeneratorOld.ExtraCommand copy)
+    private MapGeneratorOld.ExtraCommand CopyExtraCommand(MapGeneratorOld.ExtraCommand target, MapGeneratorOld.ExtraCommand copy)
     {
         target.generateCrowd = copy.generateCrowd;
         target.generateFillPercentage = copy.generateFillPercentage;
-        target.generateSide = copy.generateSide;
+        target.generateSide = new List<DIR_SIDE>();
         target.genereateBlockInCurve = copy.genereateBlockInCurve;
         target.noBlocks = copy.noBlocks;
 
@@ -395,12 +398,13 @@ public class MapGeneratorOld : MonoBehaviour
 
         if (copy.generateSide != null)
             copy.generateSide.ForEach((size) => { target.generateSide.Add(size); });
+        return target;
     }
     private void SetExtraCommand(List<string> list,string lastCommand = "")
     {
         if (list.Count<=0)
         {
-            CopyExtraCommand(lastExtraCommand, defaultExtraCommand);
+            lastExtraCommand = CopyExtraCommand(lastExtraCommand, defaultExtraCommand);
             return;
         }
 
@@ -410,7 +414,7 @@ public class MapGeneratorOld : MonoBehaviour
         }
         if (list[0] == "@"|| list[0]== "default")
         {
-            CopyExtraCommand(lastExtraCommand, defaultExtraCommand);
+            lastExtraCommand = CopyExtraCommand(lastExtraCommand, defaultExtraCommand);
         }
         else
         {
@@ -536,7 +540,7 @@ public class MapGeneratorOld : MonoBehaviour
                     break;
 
                 case "override":
-                    CopyExtraCommand(defaultExtraCommand, lastExtraCommand);
+                    defaultExtraCommand = CopyExtraCommand(defaultExtraCommand, lastExtraCommand);
                     break;
 
                 default:
@@ -812,7 +816,7 @@ public class MapGeneratorOld : MonoBehaviour
                     xPos = 0;
                 }
 
-                if (GenerateItemKey(data[0].position))
+                if (GenerateItemKey(data[i].position))
                 {
                     continue;
                 }

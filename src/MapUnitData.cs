@@ -103,7 +103,7 @@ public class MapUnitData : ScriptableObject
 
     private UnitType GetRandomType()
     {
-        return (UnitType)MyRandom.Instance.RandomRange((int)UnitType.unit, (int)UnitType.narrow);
+        return (UnitType)MyRandom.Instance.RandomRange((int)UnitType.unit, (int)UnitType.narrow + 1);
     }
 
     /// <summary>

@@ -79,18 +79,29 @@ public class RuleTests
     public void CommandLaysTurnsSizesJumpsAndRushInOrder()
     {
         Play.Start("levels=4 keys=3");
-        var pieces = Generate("S.L.3.R.R.8.J.JJ.U.E").Cast<Transform>().Select(Piece);
+        var pieces = Generate("S.L.3.R.R.8.J.JJ.U.*.E").Cast<Transform>().Select(Piece);
         Assert.Equal("MapStartOld 0,0 0 | MapTurnOld4 0,6 0 | MapUnit1 -6,6 270 | MapUnit2 -15,6 270 | MapTurnOld8 -24,6 0"
             + " | MapTurnOld6 -24,12 0 | MapUnit8 3,12 90 | MapJumper6 30,12 90 | MapUnit2 63,12 90 | MapJumper12 72,12 90"
-            + " | MapUnit4 147,12 90 | MapRush 162,12 90 | MapFinalOld 171,12 90", string.Join(" | ", pieces));
+            + " | MapUnit4 147,12 90 | MapRush 162,12 90 | MapUnit8 189,12 90 | MapFinalOld 219,12 90", string.Join(" | ", pieces));
     }
 
     [Fact]
     public void TagsChooseTheBlocksOfEachFloor()
     {
         Play.Start("levels=4 keys=3");
-        var floors = Generate("S.4<stone,3x3,left>.4<keep>.4<glass,5x5,right,crowd>.4<empty>.E").Cast<Transform>().Where(p => p.name.StartsWith("MapUnit4"));
-        Assert.Equal("4 Block3x3Stone@-2.0 | 4 Block3x3Stone@-2.0 | 8 Block5x5Glass@1.7 | 0", string.Join(" | ", floors.Select(Blocks)));
+        var floors = Generate("S.4<stone,3x3,left>.4<keep>.4<glass,5x5,right,crowd>.4.4<empty>.4<default>.4<glass,3x3,left,crowd,override>.4.E")
+            .Cast<Transform>().Where(p => p.name.StartsWith("MapUnit4"));
+        Assert.Equal("4 Block3x3Stone@-2.0 | 4 Block3x3Stone@-2.0 | 8 Block5x5Glass@1.7 | 4 | 0 | 4 | 8 Block3x3Glass@-2.0 | 8 Block3x3Glass@-2.0",
+            string.Join(" | ", floors.Select(Blocks).Select((b, i) => i == 3 || i == 5 ? b.Split(' ')[0] : b)));
+    }
+
+    [Fact]
+    public void UntaggedFloorsHoldBlocksAndDrawEveryUnitType()
+    {
+        var play = Play.Start("levels=4 keys=3");
+        var floors = Generate("S" + string.Concat(Enumerable.Repeat(".1", 40)) + ".E").Cast<Transform>().Where(p => p.name.StartsWith("MapUnit1"));
+        Assert.All(floors, f => Assert.StartsWith("1 Block", Blocks(f)));
+        Assert.All(Enum.GetNames(typeof(MapUnitData.UnitType)).Skip(1), type => Assert.Contains(play.Log, l => l.Contains(type + "未找配置资源")));
     }
 
     [Fact]
