@@ -55,6 +55,7 @@ public class BhvSine : MonoBehaviour
     private float initialValue2;
     private float lastKnownValue;
     private float lastKnownValue2;
+    private bool isPitchFolded;
 
     void Awake()
     {
@@ -262,11 +263,15 @@ public class BhvSine : MonoBehaviour
                     initialValue += transform.localEulerAngles.x - lastKnownValue;
                 }
                 float newEulerX = initialValue + addMagnitude;
-                // Folds X into -90..90. For example, 100 becomes -80.
-                newEulerX = newEulerX % 180;
-                if (newEulerX > 90) newEulerX -= 180;
-                else if (newEulerX < -90) newEulerX += 180;
-                Vector3 newRot = new Vector3(newEulerX, transform.localEulerAngles.y, transform.localEulerAngles.z);
+                // Folds X into -90..90 as the engine reads it back: past 90 the same orientation is
+                // 180 - X with Y and Z turned half a turn. For example, 100 is (80, Y + 180, Z + 180).
+                newEulerX = Mathf.DeltaAngle(0, newEulerX);
+                bool folded = Mathf.Abs(newEulerX) > 90;
+                if (newEulerX > 90) newEulerX = 180 - newEulerX;
+                else if (newEulerX < -90) newEulerX = -180 - newEulerX;
+                float turn = folded != isPitchFolded ? 180 : 0;
+                isPitchFolded = folded;
+                Vector3 newRot = new Vector3(newEulerX, transform.localEulerAngles.y + turn, transform.localEulerAngles.z + turn);
                 transform.localEulerAngles = newRot;
                 lastKnownValue = transform.localEulerAngles.x;
                 break;

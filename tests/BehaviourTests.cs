@@ -213,6 +213,17 @@ public class BehaviourTests
     }
 
     [Fact]
+    public void SinePitchGoesOnPastNinety()
+    {
+        Engine.Reset();
+        var s = Make<BhvSine>(b => { b.movement = BhvSine.Movement.eulerX; b.period = 4; b.magnitude = 20; b.transform.localEulerAngles = new Vector3(80, 0, 0); });
+        Engine.Run(1f);
+        Near(Quaternion.Euler(100, 0, 0) * Vector3.forward, s.transform.localRotation * Vector3.forward);
+        Engine.Run(1f);
+        Near(Quaternion.Euler(80, 0, 0) * Vector3.forward, s.transform.localRotation * Vector3.forward);
+    }
+
+    [Fact]
     public void TimerFiresItsLoopCountThenStops()
     {
         Engine.Reset();
