@@ -369,7 +369,6 @@ public class MapGeneratorOld : MonoBehaviour
     {
         target.generateCrowd = copy.generateCrowd;
         target.generateFillPercentage = copy.generateFillPercentage;
-        target.generateSide = new List<DIR_SIDE>();
         target.genereateBlockInCurve = copy.genereateBlockInCurve;
         target.noBlocks = copy.noBlocks;
 
