@@ -224,7 +224,8 @@ public class MapGenerator : MonoBehaviour {
     /// 设置游戏状态
     /// </summary>
     private void SetGameState(){
-        float normalPoint = mapTargetPoint * 1.0f / mapMaxPoint;
+        //未统计到简单房间时使用平均值:0.8
+        float normalPoint = mapMaxPoint > 0 ? mapTargetPoint * 1.0f / mapMaxPoint : 0.8f;
         float codProbability = GameConfig.GetLevelCodProbability(GameData.Instance.levels);
         GameManager.instance.SetLevelCondition(normalPoint * codProbability);
     }
