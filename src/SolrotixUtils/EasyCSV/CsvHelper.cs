@@ -65,13 +65,14 @@ namespace SolrotixUtils.EasyCSV
             {
                 return result;
             }
+            var fields = Array.ConvertAll(table.header, name => typeof(T).GetField(name, BindingFlags.Public | BindingFlags.Instance));
             for (int r = dataStartRow; r < table.rows.Count; r++)
             {
                 var cells = table.rows[r];
                 object item = new T();
                 for (int c = 0; c < cells.Length && c < table.header.Length; c++)
                 {
-                    var field = typeof(T).GetField(table.header[c], BindingFlags.Public | BindingFlags.Instance);
+                    var field = fields[c];
                     if (field != null && cells[c].Length > 0)
                     {
                         field.SetValue(item, Convert.ChangeType(cells[c], field.FieldType, CultureInfo.InvariantCulture));
