@@ -74,15 +74,15 @@ public class MCellChestReward : MonoBehaviour {
             .SetEase(Ease.InOutSine);
         // The punch plays even with no key. Opening needs an unopened cell and at least one key,
         // and it costs exactly one.
-        if (hasOpened || SolrotixUtils.Singleton<GameData>.Instance.keys <= 0) {
+        if (hasOpened || GameData.Instance.keys <= 0) {
             return;
         }
-        SolrotixUtils.Singleton<GameData>.Instance.keys--;
+        GameData.Instance.keys--;
         if (giftType == GIFT_TYPE.SKIN) {
-            SolrotixUtils.Singleton<GameData>.Instance.UnlockSkin(giftCount, true);
+            GameData.Instance.UnlockSkin(giftCount, true);
         }
         else {
-            SolrotixUtils.Singleton<GameData>.Instance.coins += giftCount;
+            GameData.Instance.coins += giftCount;
         }
         hasOpened = true;
         SetGiftShow(true);

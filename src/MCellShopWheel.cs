@@ -51,6 +51,6 @@ public class MCellShopWheel : MonoBehaviour {
         this.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0f), 0.3f * 1, 10, 0.5f).SetEase(Ease.InOutSine);
         icon.transform.DOLocalRotate(new Vector3(0f, 360f, 0f), 0.7f, RotateMode.FastBeyond360).SetEase(Ease.InOutSine);
         SendMessageUpwards("OnCellShopWheelSelected", cellIndex);
-        SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click", 1f);
+        AudioManager.Instance.Play("btn_click", 1f);
     }
 }

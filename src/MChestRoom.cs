@@ -36,7 +36,7 @@ public class MChestRoom : MonoBehaviour
 
     public void OnButtonDown(string type)
     {
-        SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_click", 1f);
+        AudioManager.Instance.Play("btn_click", 1f);
         // These strings must match the parameters set on the buttons. Cancelling before any ad
         // logs an AdSkip.
         if (type == "ad") {
@@ -58,9 +58,9 @@ public class MChestRoom : MonoBehaviour
     {
         if (!reward) return;
         UnityEngine.Analytics.AnalyticsEvent.AdComplete(true, null, null, null);
-        SingletonMonoBehaviour<AudioManager>.Instance.Play("get_key", 1f);
+        AudioManager.Instance.Play("get_key", 1f);
         this.hasPlayAd = true;
-        SolrotixUtils.Singleton<GameData>.Instance.keys = 3;
+        GameData.Instance.keys = 3;
         this.UpdateKeyState();
     }
 
@@ -70,7 +70,7 @@ public class MChestRoom : MonoBehaviour
         for (int i = 0; i < GameConfig.RewardSkins.Length; ++i)
         {
             int cellIndex = GameConfig.RewardSkins[i];
-            if (SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(cellIndex))
+            if (GameData.Instance.IsSkinUnlock(cellIndex))
             {
                 unlockCount++;
             }
@@ -91,7 +91,7 @@ public class MChestRoom : MonoBehaviour
         var unUnlockSkin = new System.Collections.Generic.List<int>();
         foreach (var cellIndex in GameConfig.RewardSkins)
         {
-            if (!SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(cellIndex))
+            if (!GameData.Instance.IsSkinUnlock(cellIndex))
             {
                 unUnlockSkin.Add(cellIndex);
             }
@@ -150,7 +150,7 @@ public class MChestRoom : MonoBehaviour
 
     public void UpdateKeyState()
     {
-        var keyCount = SolrotixUtils.Singleton<GameData>.Instance.keys;
+        var keyCount = GameData.Instance.keys;
         // The key group's frame index equals the key count.
         uiKeyGroup.GetComponent<UISwitchChild>().index = keyCount;
 
@@ -206,10 +206,10 @@ public class MChestRoom : MonoBehaviour
                 this.hasGetSkin = true;
                 ChangeCellToSkin(index);
                 UIManager.Instance.CreateWindow<MUnlockSkin>().Init(canGetSkinId);
-                SolrotixUtils.Singleton<GameData>.Instance.UnlockSkin(canGetSkinId, true);
+                GameData.Instance.UnlockSkin(canGetSkinId, true);
             }
         }
-        SingletonMonoBehaviour<AudioManager>.Instance.Play("open_chest", 1f);
+        AudioManager.Instance.Play("open_chest", 1f);
     }
 
     void Update()

@@ -11,12 +11,12 @@ public class MGameFail : MonoBehaviour {
     }
 
     private void Start () {
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("game_fail");
+        AudioManager.Instance.Play ("game_fail");
     }
 
     public void OnButtonDown (string type) {
         GetComponent<UIPopAnimate> ().PopEnd (() => { GameManager.instance.ResetGame (); });
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("btn_click");
+        AudioManager.Instance.Play ("btn_click");
     }
 
     private void Update () {

@@ -55,7 +55,7 @@ public class MGameFinish : MonoBehaviour {
         btnCancel.SetActive (false);
         btnOpenChest.SetActive (false);
         btnOpenGift.SetActive (false);
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("game_win");
+        AudioManager.Instance.Play ("game_win");
     }
 
     private void ShowKeyGet () {
@@ -85,7 +85,7 @@ public class MGameFinish : MonoBehaviour {
             coin.transform.position = cube.transform.position;
             coin.transform.DOMove (cube.transform.position + new Vector3 (offX, offY), 0.5f).SetDelay (i * 0.1f).OnComplete (() => {
                 //===== 获得方块音效 =====
-                SingletonMonoBehaviour<AudioManager>.Instance.Play ("collect_block");
+                AudioManager.Instance.Play ("collect_block");
                 coin.transform.DOMove (target.transform.position, 0.35f).OnComplete (() => {
                     if (coin.gameObject) {
                         OnCubeComplete (coin.gameObject);
@@ -121,7 +121,7 @@ public class MGameFinish : MonoBehaviour {
     private void OnFinishReward () {
         if ((preCubeCount + rewardCubes) >= targetCubeCount) { //  领完Gift
             //===== 播放Gift完成音效 =====
-            SingletonMonoBehaviour<AudioManager>.Instance.Play ("complete_gift");
+            AudioManager.Instance.Play ("complete_gift");
 
             btnCancel.SetActive (false);
             btnOpenChest.SetActive (false);
@@ -130,7 +130,7 @@ public class MGameFinish : MonoBehaviour {
             btnOpenGift.transform.DOScale (new Vector3 (1f, 1f, 1f), 0.9f).SetDelay (0.5f).SetEase (Ease.InOutBack).From (new Vector3 (0, 0, 0));
         } else if (GameData.Instance.keys >= 3) {
             //===== 播放Gift完成音效 =====
-            SingletonMonoBehaviour<AudioManager>.Instance.Play ("complete_gift");
+            AudioManager.Instance.Play ("complete_gift");
 
             btnCancel.SetActive (false);
             btnOpenChest.SetActive (true);
@@ -146,7 +146,7 @@ public class MGameFinish : MonoBehaviour {
 
     //===== 按钮事件 =====
     public void OnButtonDown (string type) {
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("btn_click");
+        AudioManager.Instance.Play ("btn_click");
         gift.transform.DOScale (new Vector3 (0, 0, 0), 0.3f).SetEase (Ease.InBack);
         Transform animateButton = null;
         switch (type) {

@@ -170,7 +170,7 @@ public class MGameUICtrl : MonoBehaviour {
                 // 震动动画
                 keyGroups.transform.DOPunchScale (new Vector3 (0.1f, 0.1f, 0.1f), 0.5f, 10, 1);
                 getKeyEffect.Play ();
-                SingletonMonoBehaviour<AudioManager>.Instance.Play ("open_gift");
+                AudioManager.Instance.Play ("open_gift");
             };
     }
 

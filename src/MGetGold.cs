@@ -16,7 +16,7 @@ public class MGetGold : MonoBehaviour {
     private bool hasPlayAd;
 
     private void Start () {
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("open_gift");
+        AudioManager.Instance.Play ("open_gift");
     }
 
     public void Init (int gold) {
@@ -29,7 +29,7 @@ public class MGetGold : MonoBehaviour {
 
     //===== 按钮事件 =====
     public void OnButtonDown (string type) {
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("btn_click");
+        AudioManager.Instance.Play ("btn_click");
         switch (type) {
             case "ad":
                 videoAdCtrl.PlayAd ();
@@ -60,7 +60,7 @@ public class MGetGold : MonoBehaviour {
         btnPlayAd.SetActive (false);
         btnPlayCancel.GetComponent<UISwitchChild> ().index = 1;
         dropGoldParticles.Play ();
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("open_gift");
+        AudioManager.Instance.Play ("open_gift");
     }
 
     private void Update () {

@@ -36,7 +36,7 @@ public class MHomeCtrl : MonoBehaviour {
         bossEffect.SetActive (true);
         bossEffect.transform.DOPunchScale (new Vector3 (0.1f, 0.1f, 0.1f), 0.5f, 10, 1);
 
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("boss_level");
+        AudioManager.Instance.Play ("boss_level");
     }
 
     private void OnEnable () {
@@ -59,7 +59,7 @@ public class MHomeCtrl : MonoBehaviour {
 
     //===== 按钮点击事件 =====
     public void OnButtonDown (string type) {
-        SingletonMonoBehaviour<AudioManager>.Instance.Play ("btn_click");
+        AudioManager.Instance.Play ("btn_click");
         switch (type) {
             case "editor":
                 UIManager.Instance.CreateWindow<MPopMapEditor> ();
@@ -70,7 +70,7 @@ public class MHomeCtrl : MonoBehaviour {
                 break;
             case "rank":
                 if (Application.platform == RuntimePlatform.IPhonePlayer) {
-                    SingletonMonoBehaviour<GameSocialManager>.Instance.ShowLeaderboardUI ();
+                    GameSocialManager.Instance.ShowLeaderboardUI ();
                 }
                 break;
             case "start":

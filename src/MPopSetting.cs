@@ -9,23 +9,23 @@ public class MPopSetting : MonoBehaviour {
     public Toggle soundToggle;
 
     private void Start () {
-        vibrateToggle.isOn = SingletonMonoBehaviour<VibrationController>.Instance.canVibrate;
-        soundToggle.isOn = SingletonMonoBehaviour<AudioManager>.Instance.canPlaySound;
+        vibrateToggle.isOn = VibrationController.Instance.canVibrate;
+        soundToggle.isOn = AudioManager.Instance.canPlaySound;
     }
 
     public void OnSetAudio (bool open) {
-        SingletonMonoBehaviour<AudioManager>.Instance.SetSoundOpen (soundToggle.isOn);
+        AudioManager.Instance.SetSoundOpen (soundToggle.isOn);
 
         if (soundToggle.isOn) {
-            SingletonMonoBehaviour<AudioManager>.Instance.Play ("btn_click"); // 设置
+            AudioManager.Instance.Play ("btn_click"); // 设置
         }
     }
 
     public void OnSetVibrate (bool open) {
-        SingletonMonoBehaviour<VibrationController>.Instance.SetVibrate (vibrateToggle.isOn);
+        VibrationController.Instance.SetVibrate (vibrateToggle.isOn);
 
         if (vibrateToggle.isOn) {
-            SingletonMonoBehaviour<VibrationController>.Instance.Impact ();
+            VibrationController.Instance.Impact ();
         }
     }
 
@@ -38,7 +38,7 @@ public class MPopSetting : MonoBehaviour {
         switch (type) {
             case "close":
                 PlayerPrefs.Save ();
-                SingletonMonoBehaviour<AudioManager>.Instance.Play ("btn_click");
+                AudioManager.Instance.Play ("btn_click");
                 break;
             default: break;
         }

@@ -34,7 +34,7 @@ public class MWheelPageCtrl : MonoBehaviour {
 
     private void Start() {
         // Opens on the page holding the selected skin, for example skin 13 / 8 = page 1.
-        var pageIndex = Mathf.CeilToInt(SolrotixUtils.Singleton<GameData>.Instance.selectSkin / 8);
+        var pageIndex = Mathf.CeilToInt(GameData.Instance.selectSkin / 8);
         this.GetComponent<UIPageView>().PageTo(pageIndex, true);
     }
 
@@ -52,12 +52,12 @@ public class MWheelPageCtrl : MonoBehaviour {
     }
 
     public void RefreshCells() {
-        var currentCell = SolrotixUtils.Singleton<GameData>.Instance.selectSkin;
+        var currentCell = GameData.Instance.selectSkin;
         var list = _pageContent.transform.GetComponentsInChildren<MCellShopWheel>();
         for (int i = 0; i < list.Length; i++)
         {
             var cell = list[i];
-            cell.Init(i, i == currentCell, SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(i));
+            cell.Init(i, i == currentCell, GameData.Instance.IsSkinUnlock(i));
         }
     }
 

@@ -63,7 +63,7 @@ public class MWheelPanelBuy : MonoBehaviour
         int endIndex = (currentPage + 1) * PAGE_ITEM_COUNT - 1 + 1;
         for (int i = startIndex; i < endIndex; ++i)
         {
-            var isUnlock = SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(i);
+            var isUnlock = GameData.Instance.IsSkinUnlock(i);
             if (!isUnlock)
             {
                 return false;
@@ -83,7 +83,7 @@ public class MWheelPanelBuy : MonoBehaviour
         else
         {
             // The UIEffect is enabled exactly when the coins fall short of costGold.
-            btnBuy.GetComponent<Coffee.UIExtensions.UIEffect>().enabled = SolrotixUtils.Singleton<GameData>.Instance.coins < costGold;
+            btnBuy.GetComponent<Coffee.UIExtensions.UIEffect>().enabled = GameData.Instance.coins < costGold;
             btnBuy.SetActive(true);
         }
     }
@@ -99,7 +99,7 @@ public class MWheelPanelBuy : MonoBehaviour
         System.Collections.ArrayList list = new System.Collections.ArrayList();
 		for (int i = startIndex; i < endIndex; ++i)
         {
-            var isUnlock = SolrotixUtils.Singleton<GameData>.Instance.IsSkinUnlock(i);
+            var isUnlock = GameData.Instance.IsSkinUnlock(i);
             if (!isUnlock)
             {
                 list.Add(i);
@@ -118,13 +118,13 @@ public class MWheelPanelBuy : MonoBehaviour
 
     public void OnBuyButton()
     {
-        if (SolrotixUtils.Singleton<GameData>.Instance.coins < costGold)
+        if (GameData.Instance.coins < costGold)
         {
-            SingletonMonoBehaviour<AudioManager>.Instance.Play("btn_error", 1f);
+            AudioManager.Instance.Play("btn_error", 1f);
         }
         else
         {
-            SingletonMonoBehaviour<AudioManager>.Instance.Play("buy_cost", 1f);
+            AudioManager.Instance.Play("buy_cost", 1f);
             // When the page is already full the id is -1 and nothing is charged, though the
             // buy_cost sound has already played.
             var id = UnlockRandom();
@@ -135,12 +135,12 @@ public class MWheelPanelBuy : MonoBehaviour
                 // SendMessageUpwards runs receivers at once, so the unlock is out before
                 // InitFromPage rechecks whether the page is full.
                 SendMessageUpwards("OnCellShopWheelUnlock", id);
-                SolrotixUtils.Singleton<GameData>.Instance.coins -= costGold;
+                GameData.Instance.coins -= costGold;
 
                 UnityEngine.Analytics.AnalyticsEvent.ItemSpent(UnityEngine.Analytics.AcquisitionType.Soft, "unknown", costGold, "gold", null, null, null, null);
                 InitFromPage(currentPage);
                 // The save comes after the deduction so the stored coins include this purchase.
-                SolrotixUtils.Singleton<GameData>.Instance.SaveGameData();
+                GameData.Instance.SaveGameData();
 
 
                 SendMessageUpwards("OnUpdateGold");
@@ -160,10 +160,10 @@ public class MWheelPanelBuy : MonoBehaviour
     public void OnRewardVideoAdFinish()
     {
         UnityEngine.Analytics.AnalyticsEvent.AdComplete(true, null, null, null);
-        SingletonMonoBehaviour<AudioManager>.Instance.Play("buy_cost", 1f);
+        AudioManager.Instance.Play("buy_cost", 1f);
         // The ad reward is a fixed 500 coins. InitFromPage then refreshes the buy button for the
         // new balance.
-        SolrotixUtils.Singleton<GameData>.Instance.coins += 500;
+        GameData.Instance.coins += 500;
         InitFromPage(currentPage);
         SendMessageUpwards("OnUpdateGold");
     }

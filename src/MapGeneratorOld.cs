@@ -156,8 +156,8 @@ public class MapGeneratorOld : MonoBehaviour
         lastMapPos = new Vector3(0, 0, -BLOCK_BASE_SCALE);
         forwardMapDir = DIRECTION.UP;
         GameManager.instance.pointMax = 0;
-        lastGameSeed = Mathf.FloorToInt(Mathf.Pow(SolrotixUtils.Singleton<GameData>.Instance.levels + 1, 2));
-        SolrotixUtils.Singleton<MyRandom>.Instance.SetSeed(lastGameSeed);
+        lastGameSeed = Mathf.FloorToInt(Mathf.Pow(GameData.Instance.levels + 1, 2));
+        MyRandom.Instance.SetSeed(lastGameSeed);
         LoadMapData(baseGeneratorCommand);
         GenerateMap();
 
@@ -344,7 +344,7 @@ public class MapGeneratorOld : MonoBehaviour
 
             case "*":
                 info.type = CommandType.MAP_CREATE;
-                int randomIndex = SolrotixUtils.Singleton<MyRandom>.Instance.RandomRange(0, BLOCK_SIZE.Length);
+                int randomIndex = MyRandom.Instance.RandomRange(0, BLOCK_SIZE.Length);
 
                 info.size = BLOCK_SIZE[randomIndex];
                 break;
@@ -578,7 +578,7 @@ public class MapGeneratorOld : MonoBehaviour
                 {
                     print("重设seed>" + command.size);
                 }
-                SolrotixUtils.Singleton<MyRandom>.Instance.SetSeed(command.size);
+                MyRandom.Instance.SetSeed(command.size);
                 lastGameSeed = command.size;
                 break;
             // 异形地形
@@ -682,23 +682,23 @@ public class MapGeneratorOld : MonoBehaviour
     {
 
 
-        if (SolrotixUtils.Singleton<GameData>.Instance.keys >= 3)
+        if (GameData.Instance.keys >= 3)
         {
             return false;
         }
         if (hasGeneratedKey)
             return false;
 
-        if (SolrotixUtils.Singleton<GameData>.Instance.skipLevelGetKey)
+        if (GameData.Instance.skipLevelGetKey)
         {
             hasGeneratedKey = true;
-            SolrotixUtils.Singleton<GameData>.Instance.skipLevelGetKey = false;
+            GameData.Instance.skipLevelGetKey = false;
             return false;
         }
         if (UnityEngine.Random.Range(0f, 1f)<= 0.2f)
         {
             hasGeneratedKey = true;
-            SolrotixUtils.Singleton<GameData>.Instance.curLevelGetKey = true;
+            GameData.Instance.curLevelGetKey = true;
             GameObject key = UnityEngine.Object.Instantiate(itemKey);
             key.transform.SetParent(transform);
             key.transform.position = position + new Vector3(0, 1.3f, 0);
@@ -706,7 +706,7 @@ public class MapGeneratorOld : MonoBehaviour
             {
                 print("钥匙生成");
             }
-            SolrotixUtils.Singleton<GameData>.Instance.skipLevelGetKey = true;
+            GameData.Instance.skipLevelGetKey = true;
             return true;
 
         }else if  (UnityEngine.Random.Range(0f, 1f) <= 0.2f)
@@ -751,7 +751,7 @@ public class MapGeneratorOld : MonoBehaviour
             {
                  
                 if(extra.generateFillPercentage< 1  && 
-                SolrotixUtils.Singleton<MyRandom>.Instance.RandomRange(0f,1f) > extra.generateFillPercentage)
+                MyRandom.Instance.RandomRange(0f,1f) > extra.generateFillPercentage)
                 continue ;
 
                 float roundNum = j - roundX / 2f + 0.5f;
@@ -765,7 +765,7 @@ public class MapGeneratorOld : MonoBehaviour
                 {
                     if (extra.generateSide != null && extra.generateSide.Count >= 1)
                     {
-                        switch (SolrotixUtils.Singleton<MyRandom>.Instance.GetListRandom(extra.generateSide))
+                        switch (MyRandom.Instance.GetListRandom(extra.generateSide))
                         {
                             case DIR_SIDE.LEFT:
                                 xPos = -2;
@@ -780,7 +780,7 @@ public class MapGeneratorOld : MonoBehaviour
                     }
                     else
                     {
-                        xPos = SolrotixUtils.Singleton<MyRandom>.Instance.RandomRange(-2, 2);
+                        xPos = MyRandom.Instance.RandomRange(-2, 2);
                     }
 
                 }
