@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Analytics;
 using DG.Tweening;
 using SolrotixUtils;
 
@@ -31,7 +32,7 @@ public class MChestRoom : MonoBehaviour
         uiBonusGroup.SetActive(false);
         uiFinishCancel.SetActive(false);
         this.InitGridCell();
-        UnityEngine.Analytics.AnalyticsEvent.AdOffer(true, null, null, null);
+        AnalyticsEvent.AdOffer(true);
     }
 
     public void OnButtonDown(string type)
@@ -41,10 +42,10 @@ public class MChestRoom : MonoBehaviour
         // logs an AdSkip.
         if (type == "ad") {
             rewardVideo.PlayAd();
-            UnityEngine.Analytics.AnalyticsEvent.AdStart(true, null, null, null);
+            AnalyticsEvent.AdStart(true);
         }else if(type == "cancel"){
             if (!hasPlayAd) {
-                UnityEngine.Analytics.AnalyticsEvent.AdSkip(true, null, null, null);
+                AnalyticsEvent.AdSkip(true);
             }
             CloseWindow();
         }
@@ -57,7 +58,7 @@ public class MChestRoom : MonoBehaviour
     public void OnRewardVideoAdFinish(bool reward)
     {
         if (!reward) return;
-        UnityEngine.Analytics.AnalyticsEvent.AdComplete(true, null, null, null);
+        AnalyticsEvent.AdComplete(true);
         AudioManager.Instance.Play("get_key", 1f);
         this.hasPlayAd = true;
         GameData.Instance.keys = 3;

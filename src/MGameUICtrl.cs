@@ -98,8 +98,8 @@ public class MGameUICtrl : MonoBehaviour {
     public Vector3 GetPositionFromWorld (Vector3 position) {
         Vector3 anipos = new Vector3 ();
         //世界位置转UI位置
-        Canvas Ducanvas = GetComponentInParent<Canvas> ();
-        RectTransformUtility.ScreenPointToWorldPointInRectangle (Ducanvas.transform as RectTransform, Camera.main.WorldToScreenPoint (position), Ducanvas.worldCamera, out anipos);
+        Canvas canvas = GetComponentInParent<Canvas> ();
+        RectTransformUtility.ScreenPointToWorldPointInRectangle (canvas.transform as RectTransform, Camera.main.WorldToScreenPoint (position), canvas.worldCamera, out anipos);
         return anipos;
     }
 
@@ -136,7 +136,7 @@ public class MGameUICtrl : MonoBehaviour {
                 GameManager.instance.point += score;
                 ///设置动画起始点
                 float delay = Random.Range (0, 0.5f);
-                DOTweenModuleUI.DOFade (label.GetComponent<Text> (), 0, 0.3f).SetDelay (delay).From (1).SetEase (Ease.InOutSine);
+                label.DOFade (0, 0.3f).SetDelay (delay).From (1).SetEase (Ease.InOutSine);
                 label.transform.DOScale (new Vector3 (0.3f, 0.3f, 0.3f), 1.4f + delay).From (new Vector3 (2f, 2f, 2f));
                 label.transform.DOLocalMove (collectRollNumber.transform.localPosition, 0.3f + delay, false).SetEase (Ease.InBack).onComplete = delegate () {
                     cubeCount = GameManager.instance.point;
@@ -152,7 +152,7 @@ public class MGameUICtrl : MonoBehaviour {
         Transform sprite = Instantiate (keyGroups.transform.GetChild (0));
         sprite.GetComponent<UIFrameIndex> ().index = 1;
         sprite.transform.position = anipos;
-        sprite.SetParent (base.transform);
+        sprite.SetParent (transform);
         sprite.DOMove (keyPos, 0.8f).SetEase (Ease.InOutSine);
 
         sprite.transform.localScale = new Vector3 (2, 2, 2);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Analytics;
 using SolrotixUtils;
 using DG.Tweening;
 using System.Collections;
@@ -137,7 +138,7 @@ public class MWheelPanelBuy : MonoBehaviour
                 SendMessageUpwards("OnCellShopWheelUnlock", id);
                 GameData.Instance.coins -= costGold;
 
-                UnityEngine.Analytics.AnalyticsEvent.ItemSpent(UnityEngine.Analytics.AcquisitionType.Soft, "unknown", costGold, "gold", null, null, null, null);
+                AnalyticsEvent.ItemSpent(AcquisitionType.Soft, "unknown", costGold, "gold");
                 InitFromPage(currentPage);
                 // The save comes after the deduction so the stored coins include this purchase.
                 GameData.Instance.SaveGameData();
@@ -151,7 +152,7 @@ public class MWheelPanelBuy : MonoBehaviour
 
     public void OnVideoAdButton()
     {
-        UnityEngine.Analytics.AnalyticsEvent.AdStart(true, null, null, null);
+        AnalyticsEvent.AdStart(true);
         btnAd.transform.localScale = new Vector3(1f, 1f, 1f);
         btnAd.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f * 1, 10, 1f);
         rewardVideo.PlayAd();
@@ -159,7 +160,7 @@ public class MWheelPanelBuy : MonoBehaviour
 
     public void OnRewardVideoAdFinish()
     {
-        UnityEngine.Analytics.AnalyticsEvent.AdComplete(true, null, null, null);
+        AnalyticsEvent.AdComplete(true);
         AudioManager.Instance.Play("buy_cost", 1f);
         // The ad reward is a fixed 500 coins. InitFromPage then refreshes the buy button for the
         // new balance.

@@ -98,8 +98,8 @@ public class MapGenerator : MonoBehaviour {
                 }
             }
         }
-        MonoBehaviour.print("可用小房间总数" + this.fliterSmallRoomList.Count + "/" + this.mapData.smallRooms.Length);
-        MonoBehaviour.print("可用大房间总数" + this.fliterBigRoomList.Count + "/" + this.mapData.bigRooms.Length);
+        print("可用小房间总数" + this.fliterSmallRoomList.Count + "/" + this.mapData.smallRooms.Length);
+        print("可用大房间总数" + this.fliterBigRoomList.Count + "/" + this.mapData.bigRooms.Length);
     }
 
     [ContextMenu("重置游戏")]
@@ -343,7 +343,7 @@ public class MapGenerator : MonoBehaviour {
             maxPoint = GetMapLevelPoints(obj);
             targetPoint = Mathf.RoundToInt(prob * maxPoint);
             if (MAP_DEBUG){
-                MonoBehaviour.print("关卡:" + prefab.name + "最大分数:" + maxPoint);
+                print("关卡:" + prefab.name + "最大分数:" + maxPoint);
             }
             mapTargetPoint += targetPoint;
             mapMaxPoint += maxPoint;
@@ -528,7 +528,7 @@ public class MapGenerator : MonoBehaviour {
                 if (curLevel >= 1000){
                     int levelIndex = Mathf.Clamp(curLevel - 1000,1,this.mapData.smallRooms.Length);
                     prefab = mapData.smallRooms[levelIndex - 1];
-                    MonoBehaviour.print("[Debug]当前测试关卡:" + prefab.name);
+                    print("[Debug]当前测试关卡:" + prefab.name);
                 }else{
                     prefab = debugSmallRoom;
                 }
@@ -544,7 +544,7 @@ public class MapGenerator : MonoBehaviour {
                 if (curLevel >= 1000){
                     int levelIndex = Mathf.Clamp(curLevel - 1000, 1, this.mapData.bigRooms.Length);
                     prefab = mapData.bigRooms[levelIndex - 1];
-                    MonoBehaviour.print("[Debug]当前测试关卡:" + prefab.name);
+                    print("[Debug]当前测试关卡:" + prefab.name);
                 }else{
                     prefab = debugBigRoom;
                 }

@@ -365,7 +365,7 @@ public class MapGeneratorOld : MonoBehaviour
         return info;
     }
 
-    private MapGeneratorOld.ExtraCommand CopyExtraCommand(MapGeneratorOld.ExtraCommand target, MapGeneratorOld.ExtraCommand copy)
+    private ExtraCommand CopyExtraCommand(ExtraCommand target, ExtraCommand copy)
     {
         target.generateCrowd = copy.generateCrowd;
         target.generateFillPercentage = copy.generateFillPercentage;
@@ -699,7 +699,7 @@ public class MapGeneratorOld : MonoBehaviour
         {
             hasGeneratedKey = true;
             GameData.Instance.curLevelGetKey = true;
-            GameObject key = UnityEngine.Object.Instantiate(itemKey);
+            GameObject key = Instantiate(itemKey);
             key.transform.SetParent(transform);
             key.transform.position = position + new Vector3(0, 1.3f, 0);
             if (MAP_DEBUG)

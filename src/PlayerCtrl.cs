@@ -403,7 +403,7 @@ public class PlayerCtrl : MonoBehaviour
     /// Turns a local offset into world space by the direction's yaw, so (0,0,2) always lies 2 units
     /// ahead.
     /// </summary>
-    private Vector3 RotatePosition(Vector3 pos, PlayerCtrl.Direction dir)
+    private Vector3 RotatePosition(Vector3 pos, Direction dir)
     {
         return Quaternion.AngleAxis(GetAngleFromDirection(dir).y, Vector3.up) * pos;
     }

@@ -247,7 +247,7 @@ public class UIRollNumber : MonoBehaviour
 	void UpdateText ()
 	{	
 		var targetValue = this.value;
-		var text = UIRollNumber.Format (targetValue , this.valueType);
+		var text = Format (targetValue , this.valueType);
 
 		
 
@@ -262,7 +262,7 @@ public class UIRollNumber : MonoBehaviour
 		}
 
 		// CUSTOMER has no case in Format, and the label is never written for it.
-		if (this.textLabel && this.valueType != UIRollNumber.VALUE_TYPE.CUSTOMER)
+		if (this.textLabel && this.valueType != VALUE_TYPE.CUSTOMER)
 		{
 			if (text == this.textLabel.text)
 				return;
