@@ -17,7 +17,7 @@ public class BhvEasyPool : MonoBehaviour
         for (int i = 0; i < initCacheSize; i++)
         {
             // Pre-made clones keep cloneObject's active state. Only Put deactivates an object.
-            GameObject obj = (GameObject)GameObject.Instantiate(cloneObject);
+            GameObject obj = GameObject.Instantiate(cloneObject);
             obj.transform.SetParent(this.transform);
             stack.Push(obj);
         }
@@ -65,7 +65,7 @@ public class BhvEasyPool : MonoBehaviour
         // back.
         if (stack.Count <= 0)
         {
-            go = GameObject.Instantiate(cloneObject) as GameObject;
+            go = GameObject.Instantiate(cloneObject);
         }
         else
         {

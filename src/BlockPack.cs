@@ -30,7 +30,6 @@ public class BlockPack : MonoBehaviour
         {
             var block = blocks[i];
             block.hasPushScore = true;
-            var t = block.transform;
             point += block.GetScorePoint();
         }
 

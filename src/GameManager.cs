@@ -62,15 +62,11 @@ public class GameManager : MonoBehaviour
     {
         instance = this;
 
-        var isReset = false;
         if (!firstEnterGameLoad)
         {
             firstEnterGameLoad = true;
 
-            if (!isReset)
-            {
-                GameData.Instance.LoadGameData();
-            }
+            GameData.Instance.LoadGameData();
 
             OpenAdManager.Instance.InitWithPreload();
             GameSocialManager.Instance.Init();

@@ -70,7 +70,7 @@ public class MCellChestReward : MonoBehaviour {
     public void OnButtonDown()
     {
         this.transform.localScale = new Vector3(1f, 1f, 1f);
-        this.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0f), 0.3f * 1, 10, 0.5f)
+        this.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0f), 0.3f, 10, 0.5f)
             .SetEase(Ease.InOutSine);
         // The punch plays even with no key. Opening needs an unopened cell and at least one key,
         // and it costs exactly one.

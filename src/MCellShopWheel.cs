@@ -48,7 +48,7 @@ public class MCellShopWheel : MonoBehaviour {
         // Resetting the scale first makes the punch start from 1, even if the previous tap's tween
         // was mid-way.
         this.transform.localScale = new Vector3(1f, 1f, 1f);
-        this.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0f), 0.3f * 1, 10, 0.5f).SetEase(Ease.InOutSine);
+        this.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0f), 0.3f, 10, 0.5f).SetEase(Ease.InOutSine);
         icon.transform.DOLocalRotate(new Vector3(0f, 360f, 0f), 0.7f, RotateMode.FastBeyond360).SetEase(Ease.InOutSine);
         SendMessageUpwards("OnCellShopWheelSelected", cellIndex);
         AudioManager.Instance.Play("btn_click", 1f);

@@ -115,8 +115,7 @@ public class MChestRoom : MonoBehaviour
 
         var canGetSkinId = GenerateRewardSkin();
         // A skin id of 0 is treated as no skin.
-        var convertFromInt = canGetSkinId >= 1 ? 1 : 0;
-        var canUnlockSkin = convertFromInt == 1 ? true : false;
+        var canUnlockSkin = canGetSkinId >= 1;
 
         this.canGetSkinId = canGetSkinId;
 
@@ -169,14 +168,14 @@ public class MChestRoom : MonoBehaviour
             {
                 uiKeyGroup.SetActive(false);
                 uiBonusGroup.SetActive(true);
-                uiBonusGroup.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f * 1, 10, 1f); ;
+                uiBonusGroup.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f, 10, 1f);
             }
         }
         else
         {
             uiKeyGroup.SetActive(true);
             uiBonusGroup.SetActive(false);
-            uiKeyGroup.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f * 1, 10, 1f);
+            uiKeyGroup.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f, 10, 1f);
         }
     }
 

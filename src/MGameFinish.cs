@@ -34,13 +34,13 @@ public class MGameFinish : MonoBehaviour {
         preCubeCount = GameData.Instance.cubes;
         cubeCount = preCubeCount;
         this.rewardCubes = rewardCubes;
-        GameData.Instance.cubes = (int) rewardCubes + preCubeCount;
+        GameData.Instance.cubes = rewardCubes + preCubeCount;
 
         generateCount = Mathf.FloorToInt (Mathf.Clamp (this.rewardCubes, 0, 20));
         cubeRollText.ForceSetValue (this.rewardCubes);
 
         //===== 对齐滚动条视觉 =====
-        float vaule = (float) cubeCount / targetCubeCount;
+        float vaule = cubeCount / targetCubeCount;
         if (vaule > 0 && vaule < 0.1f) {
             vaule = 0.1f;
         }
@@ -110,7 +110,7 @@ public class MGameFinish : MonoBehaviour {
 
         giftSliderText.GetComponent<Text> ().text = (Mathf.RoundToInt (cubeCount) + "/" + targetCubeCount);
         //===== 对齐滚动条视觉 =====
-        float vaule = (float) cubeCount / targetCubeCount;
+        float vaule = cubeCount / targetCubeCount;
         if (vaule > 0 && vaule < 0.1f) {
             vaule = 0.1f;
         }

@@ -59,9 +59,8 @@ public class MWheelPanelBuy : MonoBehaviour
     public bool IsUnlockFullPage(int page)
     {
         // Checks the eight skins of currentPage, so page 2 covers ids 16 to 23.
-        int startIndex = currentPage * PAGE_ITEM_COUNT + 0;
-        // The -1 + 1 cancels out, leaving an exclusive end of (page + 1) * 8.
-        int endIndex = (currentPage + 1) * PAGE_ITEM_COUNT - 1 + 1;
+        int startIndex = currentPage * PAGE_ITEM_COUNT;
+        int endIndex = (currentPage + 1) * PAGE_ITEM_COUNT;
         for (int i = startIndex; i < endIndex; ++i)
         {
             var isUnlock = GameData.Instance.IsSkinUnlock(i);
@@ -75,8 +74,6 @@ public class MWheelPanelBuy : MonoBehaviour
 
     public void CheckButtonBuy()
     {
-        int currentPage = this.currentPage;
-
         if (IsUnlockFullPage(currentPage))
         {
             btnBuy.SetActive(false);
@@ -95,8 +92,8 @@ public class MWheelPanelBuy : MonoBehaviour
     /// </summary>
     public int UnlockRandom()
     {
-        int startIndex = currentPage * PAGE_ITEM_COUNT + 0;
-        int endIndex = (currentPage + 1) * PAGE_ITEM_COUNT - 1 + 1;
+        int startIndex = currentPage * PAGE_ITEM_COUNT;
+        int endIndex = (currentPage + 1) * PAGE_ITEM_COUNT;
         System.Collections.ArrayList list = new System.Collections.ArrayList();
 		for (int i = startIndex; i < endIndex; ++i)
         {
@@ -132,7 +129,7 @@ public class MWheelPanelBuy : MonoBehaviour
             if (id >= 0)
             {
                 btnBuy.transform.localScale = new Vector3(1f, 1f, 1f);
-                btnBuy.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f * 1, 10, 1f);
+                btnBuy.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f, 10, 1f);
                 // SendMessageUpwards runs receivers at once, so the unlock is out before
                 // InitFromPage rechecks whether the page is full.
                 SendMessageUpwards("OnCellShopWheelUnlock", id);
@@ -154,7 +151,7 @@ public class MWheelPanelBuy : MonoBehaviour
     {
         AnalyticsEvent.AdStart(true);
         btnAd.transform.localScale = new Vector3(1f, 1f, 1f);
-        btnAd.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f * 1, 10, 1f);
+        btnAd.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.3f, 10, 1f);
         rewardVideo.PlayAd();
     }
 

@@ -425,7 +425,7 @@ public class MapGenerator : MonoBehaviour {
         hasGeneratedKey = true;
         GameData.Instance.curLevelGetKey = true;
         GameObject key = Instantiate(this.itemKey);
-        key.transform.SetParent((transform));
+        key.transform.SetParent(transform);
         key.transform.position = pos + new Vector3(0,1.3f,0);
 
         GameData.Instance.skipLevelGetKey = true;

@@ -168,17 +168,15 @@ public class MapGeneratorOld : MonoBehaviour
 
     private string FilterExtraCommand(string command)
     {
-        string target = command;
         Regex originCommand = new Regex(@"(?<str>[\w*]+)");
-        return originCommand.Match(target).Groups[0].ToString();
+        return originCommand.Match(command).Groups[0].ToString();
     }
 
     private List<string> GetExtraCommandList(string command)
     {
-        string target = command;
         Regex extraCommand = new Regex(@"\<(.*)\>");
-        string strList = extraCommand.Match(target).Groups[1].ToString();
-        if (extraCommand.IsMatch(target))
+        string strList = extraCommand.Match(command).Groups[1].ToString();
+        if (extraCommand.IsMatch(command))
         {
             return new List<string>(strList.Split(','));
         }
@@ -390,13 +388,13 @@ public class MapGeneratorOld : MonoBehaviour
             copy.blockSizes.ForEach((size) => { target.blockSizes.Add(size); });
 
         if (copy.blockTypes != null)
-            copy.blockTypes.ForEach((size) => { target.blockTypes.Add(size); });
+            copy.blockTypes.ForEach((type) => { target.blockTypes.Add(type); });
 
         if (copy.mapTypes != null)
-            copy.mapTypes.ForEach((size) => { target.mapTypes.Add(size); });
+            copy.mapTypes.ForEach((type) => { target.mapTypes.Add(type); });
 
         if (copy.generateSide != null)
-            copy.generateSide.ForEach((size) => { target.generateSide.Add(size); });
+            copy.generateSide.ForEach((side) => { target.generateSide.Add(side); });
         return target;
     }
     private void SetExtraCommand(List<string> list,string lastCommand = "")

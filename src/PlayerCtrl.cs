@@ -307,14 +307,14 @@ public class PlayerCtrl : MonoBehaviour
         GameManager.instance.CheckFinishGame(false, reason);
     }
 
-    public void OnFinishGame(Vector3 vector3)
+    public void OnFinishGame(Vector3 finishPosition)
     {
         if (gameFinish) return;
         gameFinish = true;
         GameManager.instance.CheckFinishGame(true);
         AudioManager.Instance.PlayAtPoint(transform.position, "drift_over");
         // Keeps the current height and slides onto the target x/z over 2 s.
-        body.DOMove(new Vector3(vector3.x, transform.position.y, vector3.z), 2.0f).SetEase(Ease.OutSine);
+        body.DOMove(new Vector3(finishPosition.x, transform.position.y, finishPosition.z), 2.0f).SetEase(Ease.OutSine);
     }
 
     void OnCollisionEnter(Collision other)
@@ -458,21 +458,19 @@ public class PlayerCtrl : MonoBehaviour
             return;
         }
 
-        Vector3 linecastDir = transform.position + RotatePosition(new Vector3(0, -1.2f, 0), direction);
-        isOnFloor = Physics.Linecast(transform.position, linecastDir, (1 << LayerMask.NameToLayer("ground")));
+        Vector3 groundCheckEnd = transform.position + RotatePosition(new Vector3(0, -1.2f, 0), direction);
+        isOnFloor = Physics.Linecast(transform.position, groundCheckEnd, (1 << LayerMask.NameToLayer("ground")));
         if (!isOnFloor)
         {
-            Vector3 linecastDir2 = transform.position + RotatePosition(new Vector3(0, 0, 2), direction);
-            Debug.DrawLine(transform.position, linecastDir2, Color.red, 2f);
-            bool isLine2 = Physics.Linecast(transform.position, linecastDir2, (1 << LayerMask.NameToLayer("ground")));
-            isCloseWallFront = isLine2;
+            Vector3 wallCheckEnd = transform.position + RotatePosition(new Vector3(0, 0, 2), direction);
+            Debug.DrawLine(transform.position, wallCheckEnd, Color.red, 2f);
+            isCloseWallFront = Physics.Linecast(transform.position, wallCheckEnd, (1 << LayerMask.NameToLayer("ground")));
         }
         else
         {
-            Vector3 linecastDir2 = transform.position + RotatePosition(new Vector3(0, 1, 2), direction);
-            Debug.DrawLine(transform.position, linecastDir2, Color.red, 2f);
-            bool isLine2 = Physics.Linecast(transform.position, linecastDir2, (1 << LayerMask.NameToLayer("ground")));
-            isCloseWallFront = isLine2;
+            Vector3 wallCheckEnd = transform.position + RotatePosition(new Vector3(0, 1, 2), direction);
+            Debug.DrawLine(transform.position, wallCheckEnd, Color.red, 2f);
+            isCloseWallFront = Physics.Linecast(transform.position, wallCheckEnd, (1 << LayerMask.NameToLayer("ground")));
         }
 
         if (isOnFloor)

@@ -71,7 +71,6 @@ public class UIAtlasFrame : MonoBehaviour
         GetComponent<Image>().sprite = frame;
         if (frame && afterAwake)
         {
-            var m_pTransform = GetComponent<Image>().rectTransform;
             GetComponent<Image>().SetNativeSize();
         }
         return frame ? frame.name : null;
@@ -80,7 +79,6 @@ public class UIAtlasFrame : MonoBehaviour
     private string GetNameFromTemplate(int index)
     {
         // Every '*' is replaced, so template "icon_*" with index 3 gives "icon_3".
-        string _name = atlasNameTemplate.Replace("*", index.ToString());
-        return _name;
+        return atlasNameTemplate.Replace("*", index.ToString());
     }
 }

@@ -30,7 +30,6 @@ public class UIColorIndex : MonoBehaviour
     private void UpdateFromIndex(int value)
     {
         var image = GetComponent<Image>();
-        var color = colors[value];
         image.color = colors[value];
     }
 }

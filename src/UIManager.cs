@@ -37,20 +37,17 @@ public class UIManager : MonoBehaviour {
 
     public T CreateWindow<T>()
     {
-        T  _window;
-            
         foreach (var item in  _myUIPrefabsWindow.UIPerfabArr)
         {
             //获得该LIST里找到的预制体
-            var Window3D = item.GetComponent<T>();  
-            if ((Window3D as Object) != null)
+            var window = item.GetComponent<T>();
+            if ((window as Object) != null)
             {
                 //临时对象的实例化
-                var wnd = (GameObject)Instantiate(item);
+                var wnd = Instantiate(item);
                 wnd.transform.SetParent(transform, false);
                 wnd.gameObject.SetActive(true);
-                _window = wnd.GetComponent<T>();
-                return _window;
+                return wnd.GetComponent<T>();
             }
         }
 

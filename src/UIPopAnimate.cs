@@ -81,9 +81,8 @@ public class UIPopAnimate : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        var ful = GetComponent<CanvasGroup>();
-        if (!ful) ful = gameObject.AddComponent<CanvasGroup>();
-        canvasGroup = ful;
+        canvasGroup = GetComponent<CanvasGroup>();
+        if (!canvasGroup) canvasGroup = gameObject.AddComponent<CanvasGroup>();
         if (isAutoStartAnimate)
         {
             OnPlayAnimationIn();
@@ -190,11 +189,8 @@ public class UIPopAnimate : MonoBehaviour
 
     void OnPlayAnimationOut()
     {
-        var image = darkImage;
         var con = content;
         var speed = speedPopOut;
-        //================= 渐变实现 ================
-        var value = image ? image.color.a : 0;
         //================= 渐变实现 ================
         DOTween.To(() => { return canvasGroup.alpha; }, x => canvasGroup.alpha = x, 0, speed);
         //================= 缩放实现 ================

@@ -116,12 +116,10 @@ public class UIRollCustom : MonoBehaviour
     /// </summary>
     void UpdateComp()
     {
-        var number = value;
-        var type = compType;
         // Only the Slider type is written here. A missing Slider is ignored.
-        if (type == ComponentType.Slider && GetComponent<Slider>())
+        if (compType == ComponentType.Slider && GetComponent<Slider>())
         {
-            GetComponent<Slider>().value = number;
+            GetComponent<Slider>().value = value;
         }
     }
 

@@ -87,13 +87,11 @@ public class UIRollNumber : MonoBehaviour
 
 	static string ParseTimer (float timer = 0 , bool isFullTimer = true)
 	{
-		var timeLength = timer;
-
 		// Example: 3725 seconds gives "1:02:05" in full form (hour not padded) and "62:05" in
 		// short form, where hours are folded into minutes.
-		var hour = Mathf.FloorToInt (timeLength / 3600);
-		var min = Mathf.FloorToInt((timeLength % 3600) / 60);
-		var second = Mathf.FloorToInt(timeLength % 60);
+		var hour = Mathf.FloorToInt (timer / 3600);
+		var min = Mathf.FloorToInt((timer % 3600) / 60);
+		var second = Mathf.FloorToInt(timer % 60);
 
 
 		string minStr = min + "";
@@ -174,12 +172,12 @@ public class UIRollNumber : MonoBehaviour
 			}
 			else
 			{
-				result = ((int)Mathf.RoundToInt (value)).ToString();
+				result = Mathf.RoundToInt (value).ToString();
 			}
 			break;
 
 			case VALUE_TYPE.THOUSAND_SEPARATOR:
-			result = ((int)Mathf.RoundToInt (value)).ToString ("N0");
+			result = Mathf.RoundToInt (value).ToString ("N0");
 			break;
 		}
 		return result;
@@ -246,8 +244,7 @@ public class UIRollNumber : MonoBehaviour
 
 	void UpdateText ()
 	{	
-		var targetValue = this.value;
-		var text = Format (targetValue , this.valueType);
+		var text = Format (this.value , this.valueType);
 
 		
 
@@ -256,7 +253,7 @@ public class UIRollNumber : MonoBehaviour
 			text = this.formatTemplate.Replace (REPLACE_STRING , text);
 		}
 
-		if (this.showPlusSymbol && targetValue >= 0)
+		if (this.showPlusSymbol && this.value >= 0)
 		{
 			text = "+" + text;
 		}
