@@ -19,7 +19,7 @@ public class MWheelPageCtrl : MonoBehaviour {
     {
         // 48 cells at 8 per page gives 6 pages. Both the 8 here and the /8 in Start must match
         // PAGE_ITEM_COUNT in MWheelPanelBuy.
-        var maxCellCount = 48;
+        var maxCellCount = GameConfig.SKIN_MAX;
         var cellCount = 8;
         var listPageCount = Mathf.CeilToInt(maxCellCount / cellCount);
         // Existing children count as pages, so only the shortfall is created. If there are already
