@@ -1,4 +1,4 @@
-// Job 15, behaviours: each part set up as a prefab would (fields set before it wakes), driven by the engine loop.
+// The behaviours that prefabs use: each part set up as a prefab would (fields set before it wakes), driven by the engine loop.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,5 @@
-// Jobs 1-6, 13 and 14 played through the example's scene and commands, then the rules they rest on.
+// Launch, a run from start to end, the leaderboard and the ads, played through the example's scene and
+// commands, then the rules they rest on.
 using System.IO;
 using System.Linq;
 using UnityEngine;

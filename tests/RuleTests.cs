@@ -1,4 +1,4 @@
-// The rules the jobs rest on: level probabilities, saved progress, the map editor's command string,
+// The rules the game rests on: level probabilities, saved progress, the map editor's command string,
 // the level-seeded track and the room table.
 using System;
 using System.IO;

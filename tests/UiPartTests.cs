@@ -1,4 +1,4 @@
-// Job 15, UI parts and model parts: each set up as a prefab would (fields set before it wakes), driven by the engine loop.
+// The UI parts and model parts that prefabs use: each set up as a prefab would (fields set before it wakes), driven by the engine loop.
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
